@@ -1,0 +1,16 @@
+// The _Dog heal scene (placeholder, being written).
+using UnityEngine;
+using static Host.Build;
+
+namespace Host
+{
+	public static partial class Scenes
+	{
+		public static void Dog()
+		{
+			MainCamera();
+			GameController();
+			HomeButton();
+		}
+	}
+}

@@ -1,0 +1,16 @@
+// The _Duva heal scene (placeholder, being written).
+using UnityEngine;
+using static Host.Build;
+
+namespace Host
+{
+	public static partial class Scenes
+	{
+		public static void Duva()
+		{
+			MainCamera();
+			GameController();
+			HomeButton();
+		}
+	}
+}

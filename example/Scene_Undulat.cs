@@ -1,0 +1,16 @@
+// The _Undulat heal scene (placeholder, being written).
+using UnityEngine;
+using static Host.Build;
+
+namespace Host
+{
+	public static partial class Scenes
+	{
+		public static void Undulat()
+		{
+			MainCamera();
+			GameController();
+			HomeButton();
+		}
+	}
+}

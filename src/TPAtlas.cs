@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// The packed atlas texture of an AtlasAssetData.
+/// </summary>
+[System.Serializable]
+public class TPAtlas
+{
+	public Texture2D Texture;
+}

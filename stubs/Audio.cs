@@ -1,0 +1,54 @@
+// Stand-in of the engine (Unity 4): audio clips and sources. No sound: a source "plays" for its
+// clip's length (divided by pitch, after any delay) and tells the host each clip it starts.
+namespace UnityEngine
+{
+	public class AudioClip : Object
+	{
+		public float length = 1;
+	}
+
+	public static class AudioSettings
+	{
+		public static double dspTime { get { return Engine.time; } }
+	}
+
+	public class AudioSource : Behaviour
+	{
+		public AudioClip clip;
+		public float volume = 1, pitch = 1;
+		public bool loop, playOnAwake = true, mute;
+		[System.NonSerialized] float startAt = -1, endAt = -1;
+
+		public bool isPlaying
+		{
+			get { return startAt >= 0 && Engine.time >= startAt - 1e-5f && (loop || Engine.time < endAt); }
+		}
+
+		public float time { get { return isPlaying ? Engine.time - startAt : 0; } }
+
+		void Begin(AudioClip c, float delay, bool track)
+		{
+			if (c == null) return;
+			if (track)
+			{
+				startAt = Engine.time + delay;
+				endAt = startAt + c.length / Mathf.Max(Mathf.Abs(pitch), 0.01f);
+			}
+			Engine.Report("clip " + c.name + (delay > 0 ? string.Format(" in {0:F2} s", delay) : ""));
+		}
+
+		public void Play() { Begin(clip, 0, true); }
+		public void Play(ulong delay) { Begin(clip, delay / 44100f, true); }
+		public void PlayDelayed(float delay) { Begin(clip, delay, true); }
+		public void PlayScheduled(double when) { Begin(clip, Mathf.Max(0, (float)(when - AudioSettings.dspTime)), true); }
+		public void PlayOneShot(AudioClip c) { Begin(c, 0, false); }
+		public void PlayOneShot(AudioClip c, float volumeScale) { Begin(c, 0, false); }
+		public void Stop() { startAt = endAt = -1; }
+		public void Pause() { Stop(); }
+
+		internal override void EngineEnable()
+		{
+			if (playOnAwake && clip != null && !isPlaying && gameObject.activeInHierarchy) Play();
+		}
+	}
+}
