@@ -35,6 +35,7 @@ public class Food_oldstyle : Touchable_Abstract {
 		base.Start ();
 		MyTransform = transform;
 		saveRot = MyTransform.rotation;
+		MySpriteAnim = GetComponentInChildren<SpriteAnimsHelper>();
 		if (MySpriteAnim != null)
 		{
 			if (MySpriteAnim.transform != MyTransform)
@@ -49,9 +50,6 @@ public class Food_oldstyle : Touchable_Abstract {
 		// measured from the screen origin.
 		TestDistSqr  = screenRight.x * screenRight.x; // square to remove the need to use Sqrt
 	
-		// MySpriteAnim is only found here, so the saveLocPos capture above still sees null and
-		// saveLocPos stays zero.
-		MySpriteAnim = GetComponentInChildren<SpriteAnimsHelper>();
 		if (MySpriteAnim)
 		{
 			// One piece per animation frame; an empty name asks for the default animation.

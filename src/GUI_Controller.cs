@@ -110,8 +110,7 @@ public class GUI_Controller : MonoBehaviour
 
 
 		NextMusic = WaitingRoomMusic;
-		// Build indices above 3 count as minigames here, while ChangeMusicSetting uses above 2, so
-		// index 3 gets different music in the two paths.
+		// Build indices above 3 count as minigames, here and in ChangeMusicSetting.
 		if (Application.loadedLevel > 3)
 			NextMusic = MinigameMusic;
 
@@ -160,7 +159,7 @@ public class GUI_Controller : MonoBehaviour
 		else
 		{
 			NextMusic = WaitingRoomMusic;
-			if (Application.loadedLevel > 2) NextMusic = MinigameMusic;
+			if (Application.loadedLevel > 3) NextMusic = MinigameMusic;
 			StartCoroutine("FadeInMusic", 1.0f);
 		}
 	}

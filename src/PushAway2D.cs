@@ -25,8 +25,7 @@ public class PushAway2D : MonoBehaviour {
 				sideDir*=-1;
 			}
 			
-			// The arguments here are in position, force order.
-			body.AddForceAtPosition(MyTransform.position, dir*7f);
+			body.AddForceAtPosition(dir*7f, MyTransform.position);
 			body.AddForce(dir*10f+sideDir*5);
 		}
 	}

@@ -78,10 +78,8 @@ public class ScrubObject : Touchable_Abstract {
 		if(wentAllTheWay){
 			targetPitch=0f; targetVolume=0f;
 		}else{
-			// Pitch is taken from the volume multiplier and volume from the pitch multiplier, so
-			// each inspector value drives the other property.
-			targetPitch=moveDist*ScrubVolumeMultiplier; //the more "dragging, the more interesting sound - both in volume and pitch
-			targetVolume=moveDist*ScrubPitchMultiplier;
+			targetPitch=moveDist*ScrubPitchMultiplier; //the more "dragging, the more interesting sound - both in volume and pitch
+			targetVolume=moveDist*ScrubVolumeMultiplier;
 		}
 		
 		// The base class never reports completion; only subclasses return true.

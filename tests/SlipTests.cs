@@ -1,0 +1,60 @@
+using UnityEngine;
+using Xunit;
+using static Host.Build;
+
+namespace Tests
+{
+	/// <summary>Slips of the first commit, each shown by what it did wrong.</summary>
+	[Collection("in game")]
+	public class SlipTests
+	{
+		[Fact]
+		public void PushAway2DPushesABodyOutwardWithoutLiftingIt()
+		{
+			Rigidbody2D body = null;
+			InGame.Load("_PushAway", () =>
+			{
+				GameObject pusher = Obj("Pusher", null, 0, 3);
+				Box(pusher, 4, 4, true);
+				pusher.Add<PushAway2D>();
+				GameObject pushed = Obj("Pushed", null, 1, 3);
+				Circle(pushed, 0.2f);
+				body = Body(pushed, 0);
+			});
+			InGame.Run("wait 0.2");
+			Assert.True(body.transform.position.x > 1.1f);
+			Assert.Equal(3, body.transform.position.y, 2);
+		}
+
+		[Fact]
+		public void ScrubbingDrivesTheScrubSoundsPitchAndVolumeByTheirOwnMultipliers()
+		{
+			AudioSource scrub = null;
+			InGame.Load("_Scrub", () =>
+			{
+				GameObject go = Obj("Scrub");
+				scrub = Audio(go, Clip("Scrub"));
+				scrub.pitch = scrub.volume = 0;
+				go.Add<ScrubObject>(s => { s.ScrubSource = scrub; s.ScrubPitchMultiplier = 1; s.ScrubVolumeMultiplier = 0; });
+			});
+			InGame.Run("down 600 400", "move 700 400 10", "move 600 400 10");
+			Assert.True(scrub.pitch > 0);
+			Assert.Equal(0, scrub.volume);
+		}
+
+		[Fact]
+		public void ADroppedOldStyleFoodPutsItsSpriteBackWhereItWas()
+		{
+			Transform sprite = null;
+			InGame.Load("_OldFood", () =>
+			{
+				GameObject food = Obj("Food");
+				sprite = Obj("FoodSprite", food, 0.5f, 0).transform;
+				Sprite(sprite.gameObject, "Pieces:3:0");
+				food.Add<Food_oldstyle>(f => f.FeedTransform = Obj("Mouth", null, 5, 0).transform);
+			});
+			InGame.Run("down 640 400", "move 900 400", "up", "wait 1");
+			Assert.Equal(0.5f, sprite.localPosition.x, 3);
+		}
+	}
+}
