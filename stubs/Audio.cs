@@ -43,7 +43,11 @@ namespace UnityEngine
 		public void PlayScheduled(double when) { Begin(clip, Mathf.Max(0, (float)(when - AudioSettings.dspTime)), true); }
 		public void PlayOneShot(AudioClip c) { Begin(c, 0, false); }
 		public void PlayOneShot(AudioClip c, float volumeScale) { Begin(c, 0, false); }
-		public void Stop() { startAt = endAt = -1; }
+		public void Stop()
+		{
+			if (isPlaying) Engine.Report("clip " + clip.name + " stopped");
+			startAt = endAt = -1;
+		}
 		public void Pause() { Stop(); }
 
 		internal override void EngineEnable()

@@ -162,6 +162,8 @@ namespace UnityEngine
 	public class Component : Object
 	{
 		[NonSerialized] public GameObject gameObject;
+		/// <summary>A component's name is its game object's name (a transform's too).</summary>
+		public new string name { get { return gameObject != null ? gameObject.name : base.name; } set { if (gameObject != null) gameObject.name = value; else base.name = value; } }
 		public Transform transform { get { return gameObject.transform; } }
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 		public bool CompareTag(string t) { return gameObject.tag == t; }

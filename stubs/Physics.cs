@@ -198,8 +198,10 @@ namespace UnityEngine
 							Send(b, "OnCollisionEnter2D", new Collision2D { gameObject = a.gameObject, collider = a, rigidbody = ra, relativeVelocity = va - vb });
 					}
 				}
+			// A collider that was deactivated or disabled leaves without an exit message (as in Unity 4).
 			foreach (Tuple<Collider2D, Collider2D> gone in touching.Where(p => !now.Contains(p)).ToArray())
-				if ((gone.Item1.isTrigger || gone.Item2.isTrigger) && !gone.Item1.destroyed && !gone.Item2.destroyed)
+				if ((gone.Item1.isTrigger || gone.Item2.isTrigger) && !gone.Item1.destroyed && !gone.Item2.destroyed
+					&& gone.Item1.enabled && gone.Item2.enabled && gone.Item1.gameObject.activeInHierarchy && gone.Item2.gameObject.activeInHierarchy)
 				{
 					Send(gone.Item1, "OnTriggerExit2D", gone.Item2);
 					Send(gone.Item2, "OnTriggerExit2D", gone.Item1);

@@ -8,6 +8,8 @@ namespace Tests
 {
 	public static class Play
 	{
+		public static string Run(string[] first, params string[] more) { return Run(first.Concat(more).ToArray()); }
+
 		public static string Run(params string[] commands)
 		{
 			ProcessStartInfo start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "example.dll"))
@@ -29,7 +31,7 @@ namespace Tests
 		/// <summary>The printed lines from the first one that contains after, without their times.</summary>
 		public static string[] Lines(string output, string after = "")
 		{
-			string[] lines = output.Split('\n').Select(l => l.Length > 10 && l[0] == '[' ? l.Substring(10) : l).Select(l => l.TrimEnd()).ToArray();
+			string[] lines = output.Split('\n').Select(l => l.Length > 10 && l[0] == '[' ? l.Substring(10) : l).Select(l => l.TrimEnd()).Where(l => l.Length > 0).ToArray();
 			int from = Array.FindIndex(lines, l => l.Contains(after));
 			return from < 0 ? new string[0] : lines.Skip(from).ToArray();
 		}
