@@ -56,7 +56,9 @@ namespace Host
 			Renderer r = go.GetComponentInChildren<Renderer>();
 			Collider2D c = go.GetComponent<Collider2D>();
 			Vector3 at = c != null ? c.bounds.center : r != null ? r.bounds.center : go.transform.position;
-			return cam.WorldToScreenPoint(at);
+			Vector3 point = cam.WorldToScreenPoint(at);
+			if (point.x < 0 || point.x > Screen.width || point.y < 0 || point.y > Screen.height) { Console.WriteLine(name + " is off screen"); return null; }
+			return point;
 		}
 
 		static Vector2? Point(string[] w)

@@ -57,8 +57,6 @@ namespace UnityEngine
 		public static void SetGlobalColor(string name, Color c) { globals[PropertyToID(name)] = c; }
 		public static void SetGlobalFloat(int id, float f) { globals[id] = f; }
 		public static void SetGlobalFloat(string name, float f) { globals[PropertyToID(name)] = f; }
-		/// <summary>For the host: the global as it was last set.</summary>
-		public static object GetGlobal(string name) { object v; return globals.TryGetValue(PropertyToID(name), out v) ? v : null; }
 	}
 
 	public class Texture : Object

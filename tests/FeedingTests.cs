@@ -4,14 +4,16 @@ namespace Tests
 {
 	public class FeedingTests
 	{
+		public static readonly string[] FeedEverything = { "wait 0.5",
+			"down Apple", "move Mouth 30", "wait 0.5", "up", "wait 3",
+			"down Seed", "move Mouth 30", "up", "wait 1",
+			"down Carrot", "move Mouth 30", "wait 2.5", "up", "wait 0.5",
+			"down Fly", "move Mouth 30", "wait 1", "up", "wait 4" };
+
 		[Fact]
 		public void FoodsDraggedToTheMouthAreEatenThenTheAnimalSleepsAndCloudsReturnToTheWaitingRoom()
 		{
-			string output = Play.Run("scene _Feeding", "wait 0.5",
-				"down Apple", "move Mouth 30", "wait 0.5", "up", "wait 3",
-				"down Seed", "move Mouth 30", "up", "wait 1",
-				"down Carrot", "move Mouth 30", "wait 2.5", "up", "wait 0.5",
-				"down Fly", "move Mouth 30", "wait 1", "up", "wait 4");
+			string output = Play.Run(new[] { "scene _Feeding" }, FeedEverything);
 			Assert.Contains("clip Bite1", Play.Lines(output, "scene loaded _Feeding"));
 			Assert.Contains("scene loaded _CharacterSelect", Play.Lines(output, "clip Bite"));
 		}
