@@ -50,6 +50,9 @@ namespace Host
 			// The reset panel waits below the view; its clips slide it in and out.
 			GameObject flerp = Obj("ResetFlerp", gui, 0, -12, 5);
 			g.ResetFlerp = Anim(flerp, "ResetButtonEnter", "ResetButtonAway");
+			Audio(flerp);
+			flerp.Add<PlaySoundAnimEvent>(e => e.ClipToPlay = Clip("Whoosh"));
+			ClipOf(g.ResetFlerp, "ResetButtonEnter").AddEvent(new AnimationEvent { time = 0, functionName = "PlayAudioClip" });
 			ClipOf(g.ResetFlerp, "ResetButtonEnter").SetCurve("", typeof(Transform), "localPosition.y", AnimationCurve.Linear(0, -12, 1, 0));
 			ClipOf(g.ResetFlerp, "ResetButtonAway").SetCurve("", typeof(Transform), "localPosition.y", AnimationCurve.Linear(0, 0, 1, -12));
 			GameObject home = Obj("ResetHome", flerp, -2, 0, 0);
@@ -93,6 +96,7 @@ namespace Host
 			Audio(GUIObj("PlayButton", 0, -1, 3, 3), Clip("Play")).gameObject.Add<GUI_Button_Play>();
 			GUIObj("ForParentsButton", -6.5f, -4, 2.5f, 1.2f).Add<GUI_Button_ForParents>();
 			GUIObj("SettingsButton", 7, 4, 1.2f, 1.2f).Add<GUI_Button_Settings_Android>();
+			GUIObj("Logo", 0, 3, 6, 2).Add<GUI_BasicObject>();
 			GameObject fly = Obj("MenuFly", null, 4, 2);
 			Body(fly, 0);
 			Circle(fly, 0.3f).sharedMaterial = new PhysicsMaterial2D("Fly") { bounciness = 0.5f };
@@ -114,6 +118,7 @@ namespace Host
 				string name = Animals[i];
 				GameObject prefab = Engine.Prefab(name + "Waiting");
 				Sprite(prefab, "Idle:4:6:loop", "Happy");
+				Particles(Obj("Puff", prefab), true).gameObject.Add<KillParticle>();
 				GameObject spot = Obj(name, null, -4.5f + 3 * (i % 5), 2.5f - 2.5f * (i / 5), 1);
 				spot.Add<CharacterSelect_Character>(c => { c.AnimalName = name; c.AnimalPrefab = prefab; });
 			}

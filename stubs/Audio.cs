@@ -18,6 +18,7 @@ namespace UnityEngine
 		public float volume = 1, pitch = 1;
 		public bool loop, playOnAwake = true, mute;
 		[System.NonSerialized] float startAt = -1, endAt = -1;
+		[System.NonSerialized] AudioClip playing;
 
 		public bool isPlaying
 		{
@@ -31,6 +32,7 @@ namespace UnityEngine
 			if (c == null) return;
 			if (track)
 			{
+				playing = c;
 				startAt = Engine.time + delay;
 				endAt = startAt + c.length / Mathf.Max(Mathf.Abs(pitch), 0.01f);
 			}
@@ -45,7 +47,7 @@ namespace UnityEngine
 		public void PlayOneShot(AudioClip c, float volumeScale) { Begin(c, 0, false); }
 		public void Stop()
 		{
-			if (isPlaying) Engine.Report("clip " + clip.name + " stopped");
+			if (isPlaying) Engine.Report("clip " + playing.name + " stopped");
 			startAt = endAt = -1;
 		}
 		public void Pause() { Stop(); }
