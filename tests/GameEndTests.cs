@@ -27,7 +27,9 @@ namespace Tests
 			string[] end = Play.Lines(output, "clip Snore");
 			Assert.Contains("ResetButton is off screen", Play.Lines(output));
 			Assert.NotEqual(Play.Lines(output, "Cat at")[0], end.First(l => l.StartsWith("Cat at")));
-			Assert.Equal(new[] { "clip WakerKlocken", "clip WaitingRoomMusic", "clip GardinClose", "scene loaded _Loader", "scene loaded _Cat" }, end[2..7]);
+			Assert.Equal("clip Whoosh", end[1]);
+			Assert.Equal(new[] { "clip WakerKlocken", "clip WaitingRoomMusic", "clip GardinClose", "scene loaded _Loader", "scene loaded _Cat" },
+				Play.Lines(output, "clip WakerKlocken")[0..5]);
 		}
 
 		[Fact]
