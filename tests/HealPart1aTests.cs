@@ -23,7 +23,7 @@ namespace Tests
 		public void CatCottonReleasedEarlyReportsNothing()
 		{
 			string[] lines = Played("_Cat", "wait 4", "down Cotton", "move 400 320 20", "up", "wait 6", "where Flask");
-			Assert.DoesNotContain("clip CottonFinish in 0.20 s", lines);
+			Assert.DoesNotContain(lines, l => l.StartsWith("clip CottonFinish"));
 			Assert.Contains("no object Flask", lines);
 		}
 

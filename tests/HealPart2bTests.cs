@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
 using Xunit;
 
 namespace Tests
@@ -27,13 +30,19 @@ namespace Tests
 				"down Head", "move 640 460", "up", "wait 1", "down Tail", "move 640 340", "up", "wait 8");
 			Assert.Contains("scene loaded _Feeding", Play.Lines(output, "scene loaded _Worm"));
 		}
+	}
 
+	[Collection("in game")]
+	public class WormMistakeTests
+	{
 		[Fact]
-		public void WormReleasedTooEarlyLoosensNothingAndTheNextPullIsTheFirstStep()
+		public void AWormReleasedTooEarlyLoosensNothingAndGetsAngry()
 		{
-			string[] lines = Play.Lines(Play.Run("scene _Worm", "wait 1", "down Tail", "move 640 270 5", "up", "wait 2",
-				"down Tail", "move 640 340", "up", "wait 1"), "scene loaded _Worm");
-			Assert.Equal(new[] { "clip KnotOpen1" }, System.Array.FindAll(lines, l => l.StartsWith("clip KnotOpen")));
+			List<string> lines = InGame.Run("scene _Worm", "wait 1", "down Tail", "move 640 270 5", "up", "wait 1");
+			SpriteAnimsHelper body = GameObject.Find("Body").GetComponent<SpriteAnimsHelper>();
+			SpriteAnimsHelper.SpriteAnimation angry = body.Animations.First(a => a.Name == "Angry");
+			Assert.InRange(body.GetCurrentFrame(), angry.FirstFrame, angry.FirstFrame + angry.FrameCount - 1);
+			Assert.DoesNotContain(lines, l => l.StartsWith("clip KnotOpen"));
 		}
 	}
 }
