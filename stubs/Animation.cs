@@ -7,17 +7,14 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
-	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
+	public enum WrapMode { Default = 0, Once = 1, Loop = 2 }
+	public enum QueueMode { CompleteOthers = 0 }
 
 	public class AnimationEvent
 	{
 		public float time;
 		public string functionName;
 		public string stringParameter;
-		public float floatParameter;
-		public int intParameter;
 	}
 
 	/// <summary>Straight lines between keys: enough for a clip that slides a part in or out.</summary>
@@ -82,17 +79,12 @@ namespace UnityEngine
 
 		public AnimationState this[string name] { get { return States.FirstOrDefault(s => s.name == name); } }
 		public IEnumerator GetEnumerator() { return States.ToArray().GetEnumerator(); }
-		public int GetClipCount() { return States.Count; }
-		public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s == null ? null : s.source; }
-		public void AddClip(AnimationClip c, string name) { c.name = name; clips.Add(c); if (states != null) states.Add(new AnimationState { source = c, name = name, wrapMode = c.wrapMode }); }
 
 		public bool isPlaying { get { return States.Any(s => s.playing); } }
 		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.playing; }
 
 		public bool Play() { return clip != null && Play(clip.name); }
-		public bool Play(PlayMode mode) { return Play(); }
-		public bool Play(string name) { return Play(name, PlayMode.StopSameLayer); }
-		public bool Play(string name, PlayMode mode)
+		public bool Play(string name)
 		{
 			AnimationState s = this[name];
 			if (s == null) { Debug.Log("The animation state " + name + " could not be played because it couldn't be found!"); return false; }
@@ -105,12 +97,11 @@ namespace UnityEngine
 		}
 		public void CrossFade(string name) { Play(name); }
 		public void CrossFade(string name, float fade) { Play(name); }
-		public void CrossFade(string name, float fade, PlayMode mode) { Play(name); }
 
 		public AnimationState PlayQueued(string name) { return PlayQueued(name, QueueMode.CompleteOthers); }
 		public AnimationState PlayQueued(string name, QueueMode mode)
 		{
-			if (mode == QueueMode.PlayNow || !isPlaying) { Play(name); return this[name]; }
+			if (!isPlaying) { Play(name); return this[name]; }
 			queue.Add(name);
 			return this[name];
 		}
@@ -122,7 +113,6 @@ namespace UnityEngine
 		public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.playing = s.enabled = false; s.time = 0; } }
 		public void Rewind() { foreach (AnimationState s in States) s.time = 0; }
 		public void Rewind(string name) { AnimationState s = this[name]; if (s != null) s.time = 0; }
-		public void Sample() { }
 
 		void Sample(AnimationState s)
 		{
@@ -157,7 +147,6 @@ namespace UnityEngine
 				bool ended = s.speed >= 0 ? s.time >= s.length : s.time <= 0;
 				if (!ended) continue;
 				if (s.wrapMode == WrapMode.Loop) s.time = s.speed >= 0 ? s.time - s.length : s.time + s.length;
-				else if (s.wrapMode == WrapMode.ClampForever) s.time = Mathf.Clamp(s.time, 0, s.length);
 				else
 				{
 					s.playing = s.enabled = false;

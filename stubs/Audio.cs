@@ -43,8 +43,6 @@ namespace UnityEngine
 		public void Play(ulong delay) { Begin(clip, delay / 44100f, true); }
 		public void PlayDelayed(float delay) { Begin(clip, delay, true); }
 		public void PlayScheduled(double when) { Begin(clip, Mathf.Max(0, (float)(when - AudioSettings.dspTime)), true); }
-		public void PlayOneShot(AudioClip c) { Begin(c, 0, false); }
-		public void PlayOneShot(AudioClip c, float volumeScale) { Begin(c, 0, false); }
 		public void Stop()
 		{
 			if (isPlaying) Engine.Report("clip " + playing.name + " stopped");

@@ -7,8 +7,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum ForceMode2D { Force, Impulse }
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
 
 	public class PhysicsMaterial2D : Object
 	{
@@ -27,8 +25,7 @@ namespace UnityEngine
 
 		internal float Inertia { get { return mass * 0.5f; } }
 
-		public void AddForce(Vector2 f) { AddForce(f, ForceMode2D.Force); }
-		public void AddForce(Vector2 f, ForceMode2D mode) { if (mode == ForceMode2D.Force) force += f; else velocity += f / mass; }
+		public void AddForce(Vector2 f) { force += f; }
 		public void AddTorque(float t) { torque += t; }
 		public void AddForceAtPosition(Vector2 f, Vector2 position)
 		{
@@ -238,8 +235,7 @@ namespace UnityEngine
 		public bool useGravity = true, isKinematic;
 		[NonSerialized] Vector3 force, torque;
 
-		public void AddForce(Vector3 f) { AddForce(f, ForceMode.Force); }
-		public void AddForce(Vector3 f, ForceMode mode) { if (mode == ForceMode.Force) force += f; else velocity += f / mass; }
+		public void AddForce(Vector3 f) { force += f; }
 		public void AddTorque(Vector3 t) { torque += t; }
 		public void AddForceAtPosition(Vector3 f, Vector3 position)
 		{
@@ -304,7 +300,7 @@ namespace UnityEngine
 	{
 		public Rigidbody connectedBody;
 		public Vector3 anchor, connectedAnchor;
-		public float spring = 2, damper = 0.2f, minDistance, maxDistance;
+		public float spring = 2, damper = 0.2f;
 
 		/// <summary>Pulls the connected body's anchor toward this joint's anchor: spring on the stretch, damper on the speed.</summary>
 		internal void Pull()
@@ -313,9 +309,7 @@ namespace UnityEngine
 			Vector3 target = transform.TransformPoint(anchor);
 			Vector3 at = connectedBody.transform.TransformPoint(connectedAnchor);
 			Vector3 d = target - at;
-			float stretch = Mathf.Max(0, d.magnitude - maxDistance);
-			if (stretch <= 0) return;
-			connectedBody.AddForceAtPosition(d.normalized * (spring * stretch) - connectedBody.velocity * damper, at);
+			connectedBody.AddForceAtPosition(d * spring - connectedBody.velocity * damper, at);
 		}
 	}
 }

@@ -10,7 +10,6 @@ namespace UnityEngine
 	{
 		public bool orthographic = true;
 		public float orthographicSize = 5, depth;
-		public float nearClipPlane = 0.3f, farClipPlane = 1000;
 		public int cullingMask = -1;
 
 		public static Camera main
@@ -42,9 +41,7 @@ namespace UnityEngine
 			return transform.position + transform.rotation * l;
 		}
 
-		public Vector3 ViewportToWorldPoint(Vector3 v) { return ScreenToWorldPoint(new Vector3(v.x * Screen.width, v.y * Screen.height, v.z)); }
 
-		public Ray ScreenPointToRay(Vector3 s) { return new Ray(ScreenToWorldPoint(new Vector3(s.x, s.y, 0)), transform.forward); }
 	}
 
 	public class Shader : Object
@@ -78,18 +75,12 @@ namespace UnityEngine
 		public Material(Shader shader) { this.shader = shader; }
 		public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; mainTextureOffset = source.mainTextureOffset; mainTextureScale = source.mainTextureScale; name = source.name; }
 		Material() { }
-		public void SetColor(string property, Color c) { if (property == "_Color") color = c; }
-		public Color GetColor(string property) { return color; }
-		public void SetFloat(string property, float f) { }
-		public void SetTextureOffset(string property, Vector2 offset) { mainTextureOffset = offset; }
-		public void SetTextureScale(string property, Vector2 scale) { mainTextureScale = scale; }
 	}
 
 	public class Renderer : Component
 	{
 		public bool enabled = true;
 		public Material sharedMaterial;
-		public int sortingOrder;
 
 		/// <summary>Reading it gives this renderer its own copy of the shared material, as the engine does.</summary>
 		public Material material
@@ -102,9 +93,6 @@ namespace UnityEngine
 			set { sharedMaterial = value; ownMaterial = true; }
 		}
 		[NonSerialized] bool ownMaterial;
-		public Material[] materials { get { return new[] { material }; } set { material = value.Length > 0 ? value[0] : null; } }
-		public Material[] sharedMaterials { get { return new[] { sharedMaterial }; } set { sharedMaterial = value.Length > 0 ? value[0] : null; } }
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 
 		internal virtual Mesh LocalMesh() { MeshFilter f = GetComponent<MeshFilter>(); return f != null ? f.sharedMesh : null; }
 
@@ -129,10 +117,7 @@ namespace UnityEngine
 	public class SkinnedMeshRenderer : Renderer
 	{
 		public Mesh sharedMesh;
-		[NonSerialized] Dictionary<int, float> weights = new Dictionary<int, float>();
 		internal override Mesh LocalMesh() { return sharedMesh; }
-		public void SetBlendShapeWeight(int index, float weight) { weights[index] = weight; }
-		public float GetBlendShapeWeight(int index) { float w; return weights.TryGetValue(index, out w) ? w : 0; }
 	}
 
 	public class MeshFilter : Component
@@ -175,8 +160,6 @@ namespace UnityEngine
 				return b;
 			}
 		}
-		public void RecalculateBounds() { }
-		public void RecalculateNormals() { }
 		public void Clear() { vertices = new Vector3[0]; colors = new Color[0]; uv = new Vector2[0]; triangles = new int[0]; }
 
 		public void CombineMeshes(CombineInstance[] parts)
@@ -203,16 +186,13 @@ namespace UnityEngine
 
 	public class ParticleSystem : Component
 	{
-		public float duration = 1, emissionRate = 10, startLifetime = 1, startSpeed = 1, startSize = 1, playbackSpeed = 1;
-		public bool loop = true, playOnAwake = true, enableEmission = true;
+		public float duration = 1, emissionRate = 10;
+		public bool loop = true, playOnAwake = true;
 		public Color startColor = Color.white;
 		[NonSerialized] float startedAt = -1, pausedAt = -1;
 		[NonSerialized] int emitted;
 
 		public bool isPlaying { get { return startedAt >= 0 && pausedAt < 0 && (loop || Engine.time < startedAt + duration); } }
-		public bool isPaused { get { return pausedAt >= 0; } }
-		public bool isStopped { get { return startedAt < 0; } }
-		public int particleCount { get { return emitted; } }
 		public float time { get { return startedAt < 0 ? 0 : (pausedAt >= 0 ? pausedAt : Engine.time) - startedAt; } }
 
 		public void Play() { if (pausedAt >= 0) { startedAt += Engine.time - pausedAt; pausedAt = -1; } else if (!isPlaying) startedAt = Engine.time; }

@@ -19,7 +19,6 @@ namespace UnityEngine
 	{
 		public static float time { get { return Engine.inFixed ? Engine.fixedTime : Engine.time; } }
 		public static float deltaTime { get { return Engine.inFixed ? Engine.FixedTime : Engine.FrameTime; } }
-		public static float fixedDeltaTime { get { return Engine.FixedTime; } }
 	}
 
 	public static class Screen
@@ -58,8 +57,6 @@ namespace UnityEngine
 		}
 
 		public static Touch[] touches { get { return (Touch[])current.Clone(); } }
-		public static int touchCount { get { return current.Length; } }
-		public static Touch GetTouch(int i) { return current[i]; }
 		public static bool GetKeyDown(KeyCode k) { return keys.Contains(k); }
 	}
 
@@ -69,12 +66,7 @@ namespace UnityEngine
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int def) { object v; return values.TryGetValue(key, out v) && v is int ? (int)v : def; }
 		public static void SetInt(string key, int value) { values[key] = value; }
-		public static float GetFloat(string key, float def) { object v; return values.TryGetValue(key, out v) && v is float ? (float)v : def; }
-		public static void SetFloat(string key, float value) { values[key] = value; }
-		public static string GetString(string key, string def) { object v; return values.TryGetValue(key, out v) && v is string ? (string)v : def; }
-		public static void SetString(string key, string value) { values[key] = value; }
 		public static bool HasKey(string key) { return values.ContainsKey(key); }
-		public static void Save() { }
 	}
 
 	public static class Resources
@@ -87,7 +79,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Engine.Report("log " + message); }
-		public static void LogWarning(object message) { Engine.Report("warning " + message); }
 		public static void LogError(object message) { Engine.Report("error " + message); }
 	}
 
@@ -95,7 +86,6 @@ namespace UnityEngine
 	{
 		static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "PickedObjects", "GUIObjects" };
 		public static int NameToLayer(string name) { return Array.IndexOf(names, name); }
-		public static string LayerToName(int layer) { return layer >= 0 && layer < names.Length ? names[layer] : ""; }
 	}
 
 	public static class SystemInfo
