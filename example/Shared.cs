@@ -134,6 +134,9 @@ namespace Host
 	{
 		public static void Register()
 		{
+			Screen.width = 1280;
+			Screen.height = 800;
+			Screen.dpi = 160;
 			Shared.Prefabs();
 			Engine.RegisterScene("_Intro", Shared.Intro);
 			Engine.RegisterScene("_Loader", Shared.Loader);

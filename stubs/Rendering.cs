@@ -51,9 +51,9 @@ namespace UnityEngine
 		public static Shader Find(string name) { return new Shader { name = name }; }
 		public static int PropertyToID(string name) { if (!ids.Contains(name)) ids.Add(name); return ids.IndexOf(name); }
 		public static void SetGlobalColor(int id, Color c) { globals[id] = c; }
-		public static void SetGlobalColor(string name, Color c) { globals[PropertyToID(name)] = c; }
 		public static void SetGlobalFloat(int id, float f) { globals[id] = f; }
-		public static void SetGlobalFloat(string name, float f) { globals[PropertyToID(name)] = f; }
+		/// <summary>For the host: the global colour as last set.</summary>
+		public static Color GetGlobalColor(string name) { object v; return globals.TryGetValue(PropertyToID(name), out v) ? (Color)v : Color.clear; }
 	}
 
 	public class Texture : Object

@@ -21,10 +21,11 @@ namespace UnityEngine
 		public static float deltaTime { get { return Engine.inFixed ? Engine.FixedTime : Engine.FrameTime; } }
 	}
 
+	/// <summary>Set by the host.</summary>
 	public static class Screen
 	{
-		public static int width = 1280, height = 800;
-		public static float dpi = 160;
+		public static int width, height;
+		public static float dpi;
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -90,7 +91,7 @@ namespace UnityEngine
 
 	public static class SystemInfo
 	{
-		public static string deviceUniqueIdentifier { get { return "host-device"; } }
+		public static string deviceUniqueIdentifier { get { return Environment.MachineName; } }
 	}
 
 	public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }

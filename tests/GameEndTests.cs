@@ -1,42 +1,52 @@
 using System.Collections.Generic;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 namespace Tests
 {
-	public class GameEndTests
+	/// <summary>Job 22: with every animal healed the waiting room turns to night and the reset panel comes in.</summary>
+	public static class GameEnd
 	{
-		/// <summary>Every animal picked in the waiting room and fed, back to the room at night, with the reset panel in.</summary>
-		static string[] HealEveryAnimal(params string[] then)
+		/// <summary>From the menu, every animal picked in the waiting room and fed, then time for the night to set in.</summary>
+		public static string[] HealEveryAnimal()
 		{
-			List<string> commands = new List<string> { "wait 1", "down PlayButton", "up", "wait 3", "where Cat", "where ResetButton" };
+			List<string> commands = new List<string> { "scene _Menu", "wait 1", "down PlayButton", "up", "wait 3" };
 			foreach (string animal in Host.Shared.Animals)
 			{
 				commands.AddRange(new[] { "down " + animal, "up", "wait 3", "scene _Feeding" });
 				commands.AddRange(FeedingTests.FeedEverything);
 				commands.Add("wait 3");
 			}
-			commands.AddRange(new[] { "wait 14", "where Cat" });
-			return commands.Concat(then).ToArray();
+			commands.Add("wait 14");
+			return commands.ToArray();
 		}
+	}
 
+	[Collection("in game")]
+	public class GameEndResetTests
+	{
 		[Fact]
 		public void WithEveryAnimalHealedTheRoomSleepsAndResetStartsANewRoundInPlace()
 		{
-			string output = Play.Run(HealEveryAnimal("down ResetButton", "up", "wait 6", "down Cat", "up", "wait 3"));
-			string[] end = Play.Lines(output, "clip Snore");
-			Assert.Contains("ResetButton is off screen", Play.Lines(output));
-			Assert.NotEqual(Play.Lines(output, "Cat at")[0], end.First(l => l.StartsWith("Cat at")));
-			Assert.Equal("clip Whoosh", end[1]);
-			Assert.Equal(new[] { "clip WakerKlocken", "clip WaitingRoomMusic", "clip GardinClose", "scene loaded _Loader", "scene loaded _Cat" },
-				Play.Lines(output, "clip WakerKlocken")[0..5]);
+			List<string> end = InGame.Run(GameEnd.HealEveryAnimal());
+			Assert.Equal(new[] { "clip Snore", "clip Whoosh" }, end.Skip(end.LastIndexOf("clip GardinOpen") + 1));
+			Assert.Equal(Color.black, Shader.GetGlobalColor("_GlobalColorTint"));
+			Assert.Equal(-2.4f, Camera.main.transform.position.x, 2);
+			Assert.Equal(new[] { "clip WakerKlocken", "clip WaitingRoomMusic" }, InGame.Run("down ResetButton", "up", "wait 6"));
+			Assert.Equal(Color.white, Shader.GetGlobalColor("_GlobalColorTint"));
+			Assert.Contains("scene loaded _Cat", InGame.Run("down Cat", "up", "wait 3"));
 		}
+	}
 
+	public class GameEndHomeTests
+	{
 		[Fact]
 		public void TheResetPanelsHomeButtonGoesToTheMenu()
 		{
-			string[] end = Play.Lines(Play.Run(HealEveryAnimal("down ResetHome", "up", "wait 4")), "clip Snore");
-			Assert.Equal("scene loaded _Menu", end.Where(l => l.StartsWith("scene")).ElementAt(1));
+			string output = Play.Run(new[] { "where ResetHome" }.Concat(GameEnd.HealEveryAnimal()).ToArray(), "down ResetHome", "up", "wait 4");
+			Assert.Equal("ResetHome is off screen", Play.Lines(output, "ResetHome")[0]);
+			Assert.Equal("scene loaded _Menu", Play.Lines(output, "clip Snore").Where(l => l.StartsWith("scene")).ElementAt(1));
 		}
 	}
 }
