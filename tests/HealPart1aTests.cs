@@ -5,15 +5,10 @@ namespace Tests
 {
 	public class HealPart1aTests
 	{
-		static string[] Played(string scene, params string[] commands)
-		{
-			return Play.Lines(Play.Run(new[] { "scene " + scene }.Concat(commands).ToArray()), "scene loaded " + scene);
-		}
-
 		[Fact]
 		public void CatIsCleanedDrippedAndPatched()
 		{
-			string[] lines = Played("_Cat", "wait 4", "down Cotton", "move 400 320 20", "move 880 320 20", "move 400 320 20",
+			string[] lines = Play.Scene("_Cat", "wait 4", "down Cotton", "move 400 320 20", "move 880 320 20", "move 400 320 20",
 				"move 880 320 20", "move 400 320 20", "move 880 320 20", "up", "wait 6",
 				"down Flask", "move 640 560 20", "wait 3", "up", "wait 4", "down Patch", "move PatchGoal 20", "wait 0.5", "up", "wait 6");
 			Assert.Contains("scene loaded _Feeding", lines);
@@ -22,7 +17,7 @@ namespace Tests
 		[Fact]
 		public void CatCottonReleasedEarlyReportsNothing()
 		{
-			string[] lines = Played("_Cat", "wait 4", "down Cotton", "move 400 320 20", "up", "wait 6", "where Flask");
+			string[] lines = Play.Scene("_Cat", "wait 4", "down Cotton", "move 400 320 20", "up", "wait 6", "where Flask");
 			Assert.DoesNotContain(lines, l => l.StartsWith("clip CottonFinish"));
 			Assert.Contains("no object Flask", lines);
 		}
@@ -31,7 +26,7 @@ namespace Tests
 		public void DogFleasGoIntoTheJarOverThreeWaves()
 		{
 			string[] catches = Enumerable.Repeat(new[] { "down Bug(Clone)", "move Burken 20", "up", "wait 2" }, 12).SelectMany(c => c).ToArray();
-			string[] lines = Played("_Dog", new[] { "wait 3.5" }.Concat(catches).Concat(new[] { "wait 4" }).ToArray());
+			string[] lines = Play.Scene("_Dog", new[] { "wait 3.5" }.Concat(catches).Concat(new[] { "wait 4" }).ToArray());
 			Assert.Equal(2, lines.Count(l => l == "clip Scratch"));
 			Assert.Contains("scene loaded _Feeding", lines);
 		}
@@ -39,7 +34,7 @@ namespace Tests
 		[Fact]
 		public void DuvaBonesAreSetAndTheBandageScrubbedOn()
 		{
-			string[] lines = Played("_Duva", "wait 2",
+			string[] lines = Play.Scene("_Duva", "wait 2",
 				"down Bone1", "move Slot1 20", "wait 0.5", "up", "wait 1",
 				"down Bone2", "move Slot2 20", "wait 0.5", "up", "wait 1",
 				"down Bone3", "move Slot3 20", "wait 0.5", "up", "wait 7",
@@ -50,7 +45,7 @@ namespace Tests
 		[Fact]
 		public void DuvaBoneDroppedFarFromItsSlotReturns()
 		{
-			string[] lines = Played("_Duva", "wait 2", "where Bone1", "down Bone1", "move 640 720 20", "wait 0.5", "up", "wait 1", "where Bone1");
+			string[] lines = Play.Scene("_Duva", "wait 2", "where Bone1", "down Bone1", "move 640 720 20", "wait 0.5", "up", "wait 1", "where Bone1");
 			Assert.Equal(2, lines.Count(l => l == "Bone1 at 160 560"));
 			Assert.Contains("clip BoneCancel", lines);
 			Assert.DoesNotContain("clip BoneCorrect", lines);
@@ -59,7 +54,7 @@ namespace Tests
 		[Fact]
 		public void GrodilainenCreamIsRubbedOnTheSpots()
 		{
-			string[] lines = Played("_Grodilainen", "wait 2.5", "down CreamTube", "up", "wait 1", "down FrogCream(Clone)",
+			string[] lines = Play.Scene("_Grodilainen", "wait 2.5", "down CreamTube", "up", "wait 1", "down FrogCream(Clone)",
 				"move 840 400 30", "move 640 240 30", "move 440 400 30", "move 840 400 40", "up", "wait 5");
 			Assert.Contains("scene loaded _Feeding", lines);
 		}

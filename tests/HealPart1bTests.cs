@@ -6,10 +6,7 @@ namespace Tests
 	{
 		static void PlaysToFeeding(string scene, params string[] play)
 		{
-			string[] commands = new string[play.Length + 1];
-			commands[0] = "scene " + scene;
-			play.CopyTo(commands, 1);
-			Assert.Contains("scene loaded _Feeding", Play.Lines(Play.Run(commands), "scene loaded " + scene));
+			Assert.Contains("scene loaded _Feeding", Play.Scene(scene, play));
 		}
 
 		[Fact]

@@ -10,25 +10,25 @@ namespace Tests
 		[Fact]
 		public void TurtlePulledOverByALegLiesOnItsBackAndGoesToFeeding()
 		{
-			string output = Play.Run("scene _Turtle", "wait 1", "down FrontLegGrab", "move 770 200 20", "move 740 290 20",
+			string[] lines = Play.Scene("_Turtle", "wait 1", "down FrontLegGrab", "move 770 200 20", "move 740 290 20",
 				"move 640 320 20", "move 550 275 20", "wait 2", "up", "wait 4");
-			Assert.Contains("scene loaded _Feeding", Play.Lines(output, "scene loaded _Turtle"));
+			Assert.Contains("scene loaded _Feeding", lines);
 		}
 
 		[Fact]
 		public void UndulatGumPulledOffInFivePullsGoesToFeeding()
 		{
 			string pull = "down GumGrabSpot\nmove 664 120 20\nup\nwait 1";
-			string output = Play.Run("scene _Undulat", "wait 1", pull, pull, pull, pull, pull, "wait 4");
-			Assert.Contains("scene loaded _Feeding", Play.Lines(output, "scene loaded _Undulat"));
+			string[] lines = Play.Scene("_Undulat", "wait 1", pull, pull, pull, pull, pull, "wait 4");
+			Assert.Contains("scene loaded _Feeding", lines);
 		}
 
 		[Fact]
 		public void WormKnotUntiedInThreePullsGoesToFeeding()
 		{
-			string output = Play.Run("scene _Worm", "wait 1", "down Tail", "move 640 340", "up", "wait 1",
+			string[] lines = Play.Scene("_Worm", "wait 1", "down Tail", "move 640 340", "up", "wait 1",
 				"down Head", "move 640 460", "up", "wait 1", "down Tail", "move 640 340", "up", "wait 8");
-			Assert.Contains("scene loaded _Feeding", Play.Lines(output, "scene loaded _Worm"));
+			Assert.Contains("scene loaded _Feeding", lines);
 		}
 	}
 

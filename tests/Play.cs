@@ -28,6 +28,12 @@ namespace Tests
 			}
 		}
 
+		/// <summary>Plays a scene from its start; the printed lines from its loading on.</summary>
+		public static string[] Scene(string scene, params string[] commands)
+		{
+			return Lines(Run(new[] { "scene " + scene }, commands), "scene loaded " + scene);
+		}
+
 		/// <summary>The printed lines from the first one that contains after, without their times.</summary>
 		public static string[] Lines(string output, string after = "")
 		{
