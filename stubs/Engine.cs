@@ -91,15 +91,17 @@ namespace UnityEngine
 				}
 		}
 
+		/// <summary>OnDisable for every component of a hierarchy that was active, and its coroutines stop.</summary>
 		internal static void Deactivate(GameObject go)
 		{
 			if (go.IsTemplate) return;
-			foreach (Component c in go.GetComponentsInChildren<Component>(true))
+			foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToArray())
 			{
-				MonoBehaviour mb = c as MonoBehaviour;
-				if (mb != null && mb.awoken && mb.enabled) mb.Call("OnDisable");
-				if (mb != null) Coroutines.Stop(mb, null);
+				if (mb.awoken && mb.enabled) mb.Call("OnDisable");
+				Coroutines.Stop(mb, null);
 			}
+			foreach (Transform child in go.transform.children.ToArray())
+				if (child.gameObject.activeSelf) Deactivate(child.gameObject);
 		}
 
 		internal static void WakeAll(GameObject root)
