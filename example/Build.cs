@@ -151,12 +151,15 @@ namespace Host
 			go.Add<PauseHandler>();
 		}
 
-		/// <summary>The home button of a heal scene, top left on the GUI camera.</summary>
-		public static GUI_Button_Home HomeButton()
+		/// <summary>What every heal scene has: its main camera, the Game_Controller and the home button, top left on the GUI camera.</summary>
+		public static Camera HealScene()
 		{
-			GameObject go = GUIObj("HomeButton", -7, 4);
-			Audio(go, Clip("ButtonClick"));
-			return go.Add<GUI_Button_Home>();
+			Camera cam = MainCamera();
+			GameController();
+			GameObject home = GUIObj("HomeButton", -7, 4);
+			Audio(home, Clip("ButtonClick"));
+			home.Add<GUI_Button_Home>();
+			return cam;
 		}
 	}
 }

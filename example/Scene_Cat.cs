@@ -9,9 +9,7 @@ namespace Host
 	{
 		public static void Cat()
 		{
-			MainCamera();
-			GameController();
-			HomeButton();
+			HealScene();
 
 			GameObject cat = Obj("Cat", null, 0, 0, 5);
 			Quad(cat, 10, 9);

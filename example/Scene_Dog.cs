@@ -9,9 +9,7 @@ namespace Host
 	{
 		public static void Dog()
 		{
-			MainCamera();
-			GameController();
-			HomeButton();
+			HealScene();
 
 			// The jar, bottom centre on the GUI camera: it opens when the first fleas are out,
 			// shakes for each flea put in and gets its sticker at the end.

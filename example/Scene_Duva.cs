@@ -9,9 +9,7 @@ namespace Host
 	{
 		public static void Duva()
 		{
-			MainCamera();
-			GameController();
-			HomeButton();
+			HealScene();
 
 			GameObject duva = Obj("Duva", null, 0, 0, 6);
 			Quad(duva, 8, 8);

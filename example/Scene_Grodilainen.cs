@@ -9,9 +9,7 @@ namespace Host
 	{
 		public static void Grodilainen()
 		{
-			MainCamera();
-			GameController();
-			HomeButton();
+			HealScene();
 
 			GameObject frog = Obj("Grodilainen", null, 0, 0, 6);
 			Quad(frog, 10, 8);

@@ -9,9 +9,7 @@ namespace Host
 	{
 		public static void Kanarie()
 		{
-			MainCamera();
-			GameController();
-			HomeButton();
+			HealScene();
 
 			GameObject bird = Obj("kanarie", null, 0, -0.5f, 2);
 			Quad(bird, 4, 5);

@@ -9,9 +9,7 @@ namespace Host
 	{
 		public static void Kanin()
 		{
-			MainCamera();
-			GameController();
-			HomeButton();
+			HealScene();
 
 			GameObject kanin = Obj("kanin", null, -2, -0.5f, 2);
 			Quad(kanin, 5, 7);

@@ -9,9 +9,7 @@ namespace Host
 	{
 		public static void Leguan()
 		{
-			MainCamera();
-			GameController();
-			HomeButton();
+			HealScene();
 
 			GameObject leguan = Obj("leguan", null, -4, -1, 2);
 			Quad(leguan, 7, 5);

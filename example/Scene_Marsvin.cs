@@ -10,9 +10,7 @@ namespace Host
 	{
 		public static void Marsvin()
 		{
-			Camera cam = MainCamera();
-			GameController();
-			HomeButton();
+			Camera cam = HealScene();
 
 			GameObject face = Obj("Face", null, 0, 0, 2);
 			Quad(face, 8, 8);

@@ -8,9 +8,7 @@ namespace Host
 	{
 		public static void Mus()
 		{
-			MainCamera();
-			GameController();
-			HomeButton();
+			HealScene();
 
 			GameObject mus = Obj("mus", null, -5, -3, 2);
 			Quad(mus, 3, 3);

@@ -8,9 +8,7 @@ namespace Host
 	{
 		public static void Snakey()
 		{
-			MainCamera();
-			GameController();
-			HomeButton();
+			HealScene();
 
 			GameObject heal = Obj("Heal_Snakey");
 			Audio(heal);

@@ -8,9 +8,7 @@ namespace Host
 	{
 		public static void Snigel()
 		{
-			MainCamera();
-			GameController();
-			HomeButton();
+			HealScene();
 
 			GameObject snigel = Obj("snigel", null, -1, -0.5f, 3);
 			Quad(snigel, 8, 7);

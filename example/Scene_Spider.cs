@@ -8,9 +8,7 @@ namespace Host
 	{
 		public static void Spider()
 		{
-			MainCamera();
-			GameController();
-			HomeButton();
+			HealScene();
 
 			GameObject heal = Obj("Heal_Spider");
 			Audio(heal, Clip("SpiderHappy", 1.5f));

@@ -9,9 +9,7 @@ namespace Host
 	{
 		public static void Turtle()
 		{
-			MainCamera();
-			GameController();
-			HomeButton();
+			HealScene();
 
 			GameObject floor = Obj("Floor", null, 0, -4.5f, 0);
 			floor.Add<BoxCollider>(c => c.size = new Vector3(16, 1, 2));

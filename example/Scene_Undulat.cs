@@ -9,9 +9,7 @@ namespace Host
 	{
 		public static void Undulat()
 		{
-			MainCamera();
-			GameController();
-			HomeButton();
+			HealScene();
 
 			GameObject undulat = Obj("Undulat", null, 0, 0, 0);
 			Audio(undulat);

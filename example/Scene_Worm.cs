@@ -10,9 +10,7 @@ namespace Host
 	{
 		public static void Worm()
 		{
-			MainCamera();
-			GameController();
-			HomeButton();
+			HealScene();
 
 			GameObject worm = Obj("Worm", null, 0, 0, 0);
 			Audio(worm);
