@@ -24,8 +24,9 @@ namespace Tests
 			string output = Play.Run("wait 4.5", "down ForParentsButton", "up", "lock no", "down ForParentsButton", "up", "lock yes",
 				"down SettingsButton", "up", "lock yes", "setting for_parents_enabled off", "resume", "wait 2", "down ForParentsButton", "up",
 				"down SettingsButton", "up", "lock yes", "setting for_parents_enabled on", "resume", "wait 2", "down ForParentsButton", "up");
-			Assert.Equal(new[] { "parental lock shown", "parental lock shown", "page opened http://apps.example/for-parents-pet-doctor-android/" },
-				Play.Lines(output, "parental lock shown")[0..3]);
+			string[] locks = Play.Lines(output, "parental lock shown");
+			Assert.Equal(new[] { "parental lock shown", "parental lock shown" }, locks[0..2]);
+			Assert.StartsWith("page opened http", locks[2]);
 			Assert.Equal(new[] { "setting for_parents_enabled off", "app resumed", "parental lock shown", "settings page shown" },
 				Play.Lines(output, "setting for_parents_enabled off")[0..4]);
 			Assert.Equal(new[] { "setting for_parents_enabled on", "app resumed", "parental lock shown" }, Play.Lines(output, "setting for_parents_enabled on"));

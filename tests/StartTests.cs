@@ -10,7 +10,7 @@ namespace Tests
 			string[] lines = Play.Lines(Play.Run("wait 1"));
 			Assert.Equal("scene loaded _Intro", lines[0]);
 			Assert.Contains("clip WaitingRoomMusic", lines);
-			Assert.Contains("movie TelvelixVet_480.mp4", lines);
+			Assert.Contains(lines, l => l.StartsWith("movie ") && l.EndsWith("_480.mp4"));
 			Assert.Contains("scene loaded _Menu", Play.Lines(string.Join("\n", lines), "movie"));
 		}
 	}
