@@ -28,7 +28,7 @@ namespace UnityEngine
 			foreach (KeyValuePair<Object, Object> pair in map)
 				if (pair.Key is Component && !(pair.Key is Transform))
 					CopyFields(pair.Key, pair.Value, map, !(pair.Key is MonoBehaviour));
-			if (copy.activeInHierarchy) Engine.WakeAll(copy);
+			if (copy.activeInHierarchy) Engine.Activate(copy);
 			return map[original];
 		}
 

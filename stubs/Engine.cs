@@ -104,11 +104,6 @@ namespace UnityEngine
 				if (child.gameObject.activeSelf) Deactivate(child.gameObject);
 		}
 
-		internal static void WakeAll(GameObject root)
-		{
-			foreach (Component c in root.GetComponentsInChildren<Component>(false)) { toWake.Remove(c); Wake(c); }
-		}
-
 		internal static void ScheduleDestroy(Object o, float t) { doomed.Add(new KeyValuePair<Object, float>(o, time + t)); }
 
 		internal static void DestroyNow(Object o)
@@ -226,7 +221,6 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in Behaviours()) b.Call("OnApplicationPause", paused);
 		}
 
-		public static float Time { get { return time; } }
 	}
 
 	/// <summary>The coroutines of every behaviour, resumed once a frame by what they wait for.</summary>

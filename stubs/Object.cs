@@ -129,7 +129,7 @@ namespace UnityEngine
 			bool received = false;
 			foreach (Component c in components.ToArray())
 				if (c is MonoBehaviour && !c.destroyed)
-					received |= ((MonoBehaviour)c).Receive(method, value);
+					received |= ((MonoBehaviour)c).Call(method, value);
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + method + " has no receiver!");
 		}
@@ -231,7 +231,6 @@ namespace UnityEngine
 			return true;
 		}
 
-		internal bool Receive(string name, object value) { return Call(name, value); }
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.Coroutines.Start(this, routine, null); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
