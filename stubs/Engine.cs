@@ -220,7 +220,6 @@ namespace UnityEngine
 		{
 			foreach (MonoBehaviour b in Behaviours()) b.Call("OnApplicationPause", paused);
 		}
-
 	}
 
 	/// <summary>The coroutines of every behaviour, resumed once a frame by what they wait for.</summary>
