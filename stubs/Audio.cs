@@ -16,13 +16,25 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1, pitch = 1;
-		public bool loop, playOnAwake = true, mute;
+		public bool playOnAwake = true, mute;
+		[SerializeField] bool looping;
 		[System.NonSerialized] float startAt = -1, endAt = -1;
 		[System.NonSerialized] AudioClip playing;
 
 		public bool isPlaying
 		{
-			get { return startAt >= 0 && Engine.time >= startAt - 1e-5f && (loop || Engine.time < endAt); }
+			get { return startAt >= 0 && Engine.time >= startAt - 1e-5f && (looping || Engine.time < endAt); }
+		}
+
+		// A clip that has played to its end has stopped; only one still playing is made to loop.
+		public bool loop
+		{
+			get { return looping; }
+			set
+			{
+				if (value && !looping && Engine.time >= endAt - 1e-5f) startAt = endAt = -1;
+				looping = value;
+			}
 		}
 
 		public float time { get { return isPlaying ? Engine.time - startAt : 0; } }

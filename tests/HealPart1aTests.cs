@@ -11,6 +11,7 @@ namespace Tests
 			string[] lines = Play.Scene("_Cat", "wait 4", "down Cotton", "move 400 320 20", "move 880 320 20", "move 400 320 20",
 				"move 880 320 20", "move 400 320 20", "move 880 320 20", "up", "wait 6",
 				"down Flask", "move 640 560 20", "wait 3", "up", "wait 4", "down Patch", "move PatchGoal 20", "wait 0.5", "up", "wait 6");
+			Assert.Contains("clip CottonBrush", lines);
 			Assert.Contains("scene loaded _Feeding", lines);
 		}
 
