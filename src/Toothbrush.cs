@@ -102,6 +102,8 @@ public class Toothbrush : Touchable_Abstract
 						{
 							junk.animation.Play();
 							Destroy(junk.gameObject, junk.animation.clip.length);
+							// Its entry turns null now, so it is neither scrubbed nor counted again.
+							Destroy(junk);
 						}
 						else
 						{

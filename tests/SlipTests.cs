@@ -56,5 +56,14 @@ namespace Tests
 			InGame.Run("down 640 400", "move 900 400", "up", "wait 1");
 			Assert.Equal(0.5f, sprite.localPosition.x, 3);
 		}
+
+		[Fact]
+		public void JunkOnItsWayOutIsNotCountedAgain()
+		{
+			string[] lines = Play.Scene("_Marsvin", "wait 1", "down ToothPasteButton", "up", "wait 2.5", "down Toothbrush", "move 744 272 20",
+				"move 774 272 3", "move 714 272 3", "move 774 272 3", "move 714 272 3", "move 648 272 10", "move 678 272 5", "move 618 272 5", "up", "wait 3", "where Junk3");
+			Assert.DoesNotContain(lines, l => l.StartsWith("clip Twinkle"));
+			Assert.Contains(lines, l => l.StartsWith("Junk3 at"));
+		}
 	}
 }
