@@ -14,6 +14,8 @@ namespace Host
 			GameController();
 			GameObject scene = Obj("Feed_Scene");
 			scene.Add<Feed_Scene>(s => { s.LeftWall = Box(Obj("LeftWall", scene), 1, 12); s.RightWall = Box(Obj("RightWall", scene), 1, 12); });
+			Box(Obj("Floor", scene, 0, -5.5f), 18, 1);
+			Box(Obj("Ceiling", scene, 0, 5.5f), 18, 1);
 			GameObject foods = Obj("Foods", null, 0, -3.5f);
 			Food(foods, "Apple", -6, 0, 4, null);
 			Food(foods, "Seed", -1.5f, 0, 0, f => f.singleBiteOverride = true, "Seed:1");

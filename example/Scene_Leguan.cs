@@ -1,5 +1,6 @@
-// The _Leguan heal scene: the iguana on the left, three flies buzzing on the right. A blocker in
-// front of the mouth keeps free flies out; a fly dragged to the mouth is eaten and spat out.
+// The _Leguan heal scene: the iguana on the left, three flies buzzing on the right, walls just
+// outside the screen edges. A blocker in front of the mouth keeps free flies out; a fly dragged to
+// the mouth is eaten and spat out.
 using UnityEngine;
 using static Host.Build;
 
@@ -22,6 +23,10 @@ namespace Host
 
 			Box(Obj("flytrigger", null, -1.5f, 0.5f, 1), 4, 4, true);
 			Box(Obj("blocker", null, -1.5f, 0.5f, 1), 3.5f, 3.5f);
+			Box(Obj("LeftWall", null, -8.5f, 0), 1, 12);
+			Box(Obj("RightWall", null, 8.5f, 0), 1, 12);
+			Box(Obj("Floor", null, 0, -5.5f), 18, 1);
+			Box(Obj("Ceiling", null, 0, 5.5f), 18, 1);
 
 			Fly(1, 3, 3, mouth);
 			Fly(2, 5, 0, mouth);

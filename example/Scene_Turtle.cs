@@ -11,11 +11,11 @@ namespace Host
 		{
 			HealScene();
 
-			GameObject floor = Obj("Floor", null, 0, -4.5f, 0);
+			GameObject floor = Obj("Floor", null, 0, -3.8f, 0);
 			floor.Add<BoxCollider>(c => c.size = new Vector3(16, 1, 2));
 
 			GameObject turtle = Obj("Turtle", null, 0, -2.5f, 0);
-			Rigidbody body = turtle.Add<Rigidbody>(b => { b.useGravity = false; b.drag = 2; });
+			Rigidbody body = turtle.Add<Rigidbody>(b => b.drag = 2);
 			turtle.Add<BoxCollider>(c => c.size = new Vector3(3, 1.6f, 1));
 			Animation anim = Anim(turtle, "ShellTurn:1", "Bounche:1");
 			Sprite(turtle, "Idle0:4:8", "Idle1:6:8", "Idle2:4:8", "Happy:6:12", "PickUp:3:12", "HappyTurnAround:8:12");

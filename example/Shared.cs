@@ -137,6 +137,10 @@ namespace Host
 			Screen.width = 1280;
 			Screen.height = 800;
 			Screen.dpi = 160;
+			// The game's layer settings: a picked fly passes the blocker in front of the iguana's mouth,
+			// and an eaten one (Ignore Raycast) leaves through it and off the screen.
+			Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer("PickedObjects"), LayerMask.NameToLayer("Default"));
+			Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer("Ignore Raycast"), LayerMask.NameToLayer("Default"));
 			Shared.Prefabs();
 			Engine.RegisterScene("_Intro", Shared.Intro);
 			Engine.RegisterScene("_Loader", Shared.Loader);

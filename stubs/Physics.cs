@@ -1,6 +1,7 @@
 // Stand-in of the engine (Unity 4): plain 2D and 3D bodies moved by their forces, torque, gravity and
-// drag, spring joints that pull the connected body's anchor toward the joint, and overlap messages
-// between colliders (enter, stay, exit). There is no solver and no collision response.
+// drag, spring joints that pull the connected body's anchor toward the joint, overlap messages
+// between colliders (enter, stay, exit), and a moving body pushed back out of a solid collider that
+// is static or kinematic. There is no solver between two moving bodies.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -100,6 +101,36 @@ namespace UnityEngine
 			Vector2 a = WorldExtents, b2 = o.WorldExtents;
 			return Mathf.Abs(d.x) <= a.x + b2.x && Mathf.Abs(d.y) <= a.y + b2.y;
 		}
+
+		/// <summary>The shortest move that takes this collider out of o (zero when they are apart).</summary>
+		internal Vector2 PushOutOf(Collider2D o)
+		{
+			Vector2 d = WorldCenter - o.WorldCenter;
+			if (Circle && o.Circle)
+			{
+				float len = d.magnitude, depth = Radius + o.Radius - len;
+				return depth <= 0 ? Vector2.zero : (len > 1e-6f ? d / len : Vector2.up) * depth;
+			}
+			if (Circle || o.Circle)
+			{
+				Collider2D c = Circle ? this : o, b = Circle ? o : this;
+				Vector2 e = b.WorldExtents, rel = c.WorldCenter - b.WorldCenter, push;
+				Vector2 outside = rel - new Vector2(Mathf.Clamp(rel.x, -e.x, e.x), Mathf.Clamp(rel.y, -e.y, e.y));
+				float len = outside.magnitude;
+				if (len > 1e-6f) push = len >= c.Radius ? Vector2.zero : outside / len * (c.Radius - len);
+				else
+				{
+					// The circle's centre is inside the box: out through the nearer side.
+					float px = e.x - Mathf.Abs(rel.x) + c.Radius, py = e.y - Mathf.Abs(rel.y) + c.Radius;
+					push = px < py ? new Vector2(rel.x < 0 ? -px : px, 0) : new Vector2(0, rel.y < 0 ? -py : py);
+				}
+				return Circle ? push : -push;
+			}
+			Vector2 reach = WorldExtents + o.WorldExtents;
+			float x = reach.x - Mathf.Abs(d.x), y = reach.y - Mathf.Abs(d.y);
+			if (x <= 0 || y <= 0) return Vector2.zero;
+			return x < y ? new Vector2(d.x < 0 ? -x : x, 0) : new Vector2(0, d.y < 0 ? -y : y);
+		}
 	}
 
 	public class BoxCollider2D : Collider2D
@@ -152,6 +183,64 @@ namespace UnityEngine
 		public static Vector2 gravity = new Vector2(0, -9.81f);
 		static readonly HashSet<Tuple<Collider2D, Collider2D>> touching = new HashSet<Tuple<Collider2D, Collider2D>>();
 		static readonly HashSet<Tuple<Collider, Collider>> touching3D = new HashSet<Tuple<Collider, Collider>>();
+		static readonly HashSet<Tuple<int, int>> ignoredLayers = new HashSet<Tuple<int, int>>();
+
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+		{
+			Tuple<int, int> pair = Tuple.Create(Mathf.Min(layer1, layer2), Mathf.Max(layer1, layer2));
+			if (ignore) ignoredLayers.Add(pair); else ignoredLayers.Remove(pair);
+		}
+
+		/// <summary>
+		/// Moves a body that overlaps a solid collider with no body or a kinematic one back out along
+		/// the shortest way; its velocity into the collider is reversed, scaled by the bounciness.
+		/// </summary>
+		static void PushApart(Collider2D a, Rigidbody2D ra, Collider2D b, Rigidbody2D rb)
+		{
+			bool aMoves = ra != null && !ra.isKinematic, bMoves = rb != null && !rb.isKinematic;
+			int la = a.gameObject.layer, lb = b.gameObject.layer;
+			if (aMoves == bMoves || ignoredLayers.Contains(Tuple.Create(Mathf.Min(la, lb), Mathf.Max(la, lb)))) return;
+			Rigidbody2D body = aMoves ? ra : rb;
+			Vector2 push = aMoves ? a.PushOutOf(b) : b.PushOutOf(a);
+			float depth = push.magnitude, bounce = 0;
+			if (depth < 1e-6f) return;
+			body.transform.position += (Vector3)push;
+			foreach (Collider2D c in new[] { a, b })
+				if (c.sharedMaterial != null) bounce = Mathf.Max(bounce, c.sharedMaterial.bounciness);
+			float into = Vector2.Dot(body.velocity, push / depth);
+			if (into < 0) body.velocity -= push / depth * into * (1 + bounce);
+		}
+
+		/// <summary>
+		/// The same for a 3D box, by its bounds. The corners inside the collider are where it holds the
+		/// body, so a hold off the centre also turns it.
+		/// </summary>
+		static void PushApart3D(Collider a, Rigidbody ra, Collider b, Rigidbody rb)
+		{
+			bool aMoves = ra != null && !ra.isKinematic, bMoves = rb != null && !rb.isKinematic;
+			if (aMoves == bMoves || a.isTrigger || b.isTrigger) return;
+			Rigidbody body = aMoves ? ra : rb;
+			Collider mover = aMoves ? a : b;
+			Bounds wall = (aMoves ? b : a).bounds;
+			Vector3 d = mover.bounds.center - wall.center, n = Vector3.zero, at = Vector3.zero;
+			float depth = float.MaxValue;
+			for (int i = 0; i < 3; i++)
+			{
+				float reach = mover.bounds.extents[i] + wall.extents[i] - Mathf.Abs(d[i]);
+				if (reach <= 0) return;
+				if (reach < depth) { depth = reach; n = Vector3.zero; n[i] = d[i] < 0 ? -1 : 1; }
+			}
+			Vector3[] held = mover.Corners.Where(wall.Contains).ToArray();
+			foreach (Vector3 c in held) at += c / held.Length;
+			Vector3 r = held.Length > 0 ? at - body.transform.position : Vector3.zero;
+			body.transform.position += n * depth;
+			float into = Vector3.Dot(body.velocity + Vector3.Cross(body.angularVelocity, r), n), inertia = body.mass * 0.5f;
+			if (into >= 0) return;
+			Vector3 turn = Vector3.Cross(r, n);
+			float impulse = -into / (1 / body.mass + turn.sqrMagnitude / inertia);
+			body.velocity += n * (impulse / body.mass);
+			body.angularVelocity += turn * (impulse / inertia);
+		}
 
 		internal static void Step(float dt)
 		{
@@ -194,6 +283,7 @@ namespace UnityEngine
 						if (!a.destroyed && !b.destroyed)
 							Send(b, "OnCollisionEnter2D", new Collision2D { gameObject = a.gameObject, collider = a, rigidbody = ra, relativeVelocity = va - vb });
 					}
+					if (!trigger && !a.destroyed && !b.destroyed) PushApart(a, ra, b, rb);
 				}
 			// A collider that was deactivated or disabled leaves without an exit message (as in Unity 4).
 			foreach (Tuple<Collider2D, Collider2D> gone in touching.Where(p => !now.Contains(p)).ToArray())
@@ -218,10 +308,13 @@ namespace UnityEngine
 					if ((ra == null && rb == null) || ra == (object)rb || !a.bounds.Intersects(b.bounds)) continue;
 					Tuple<Collider, Collider> pair = Tuple.Create(a, b);
 					now.Add(pair);
-					if (touching3D.Contains(pair)) continue;
-					Vector3 va = ra != null ? ra.velocity : Vector3.zero, vb = rb != null ? rb.velocity : Vector3.zero;
-					Send(a, "OnCollisionEnter", new Collision { gameObject = b.gameObject, collider = b, rigidbody = rb, relativeVelocity = vb - va });
-					Send(b, "OnCollisionEnter", new Collision { gameObject = a.gameObject, collider = a, rigidbody = ra, relativeVelocity = va - vb });
+					if (!touching3D.Contains(pair))
+					{
+						Vector3 va = ra != null ? ra.velocity : Vector3.zero, vb = rb != null ? rb.velocity : Vector3.zero;
+						Send(a, "OnCollisionEnter", new Collision { gameObject = b.gameObject, collider = b, rigidbody = rb, relativeVelocity = vb - va });
+						Send(b, "OnCollisionEnter", new Collision { gameObject = a.gameObject, collider = a, rigidbody = ra, relativeVelocity = va - vb });
+					}
+					PushApart3D(a, ra, b, rb);
 				}
 			touching3D.Clear();
 			touching3D.UnionWith(now);
@@ -266,14 +359,21 @@ namespace UnityEngine
 		}
 		internal virtual Vector3 Size { get { return Vector3.one; } }
 		internal virtual Vector3 Center { get { return Vector3.zero; } }
-		public Bounds bounds
+		internal IEnumerable<Vector3> Corners
 		{
 			get
 			{
 				Vector3 mn = Center - Size * 0.5f, mx = Center + Size * 0.5f;
-				Bounds b = new Bounds(transform.TransformPoint(mn), Vector3.zero);
 				for (int i = 0; i < 8; i++)
-					b.Encapsulate(transform.TransformPoint(new Vector3((i & 1) == 0 ? mn.x : mx.x, (i & 2) == 0 ? mn.y : mx.y, (i & 4) == 0 ? mn.z : mx.z)));
+					yield return transform.TransformPoint(new Vector3((i & 1) == 0 ? mn.x : mx.x, (i & 2) == 0 ? mn.y : mx.y, (i & 4) == 0 ? mn.z : mx.z));
+			}
+		}
+		public Bounds bounds
+		{
+			get
+			{
+				Bounds b = new Bounds(Corners.First(), Vector3.zero);
+				foreach (Vector3 c in Corners) b.Encapsulate(c);
 				return b;
 			}
 		}

@@ -11,7 +11,7 @@ namespace Tests
 		public void TurtlePulledOverByALegLiesOnItsBackAndGoesToFeeding()
 		{
 			string[] lines = Play.Scene("_Turtle", "wait 1", "down FrontLegGrab", "move 770 200 20", "move 740 290 20",
-				"move 640 320 20", "move 550 275 20", "wait 2", "up", "wait 4");
+				"move 640 380 20", "move 520 380 20", "move 480 300 20", "wait 2", "up", "wait 4");
 			Assert.Contains("scene loaded _Feeding", lines);
 		}
 
