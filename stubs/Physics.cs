@@ -185,10 +185,11 @@ namespace UnityEngine
 		static readonly HashSet<Tuple<Collider, Collider>> touching3D = new HashSet<Tuple<Collider, Collider>>();
 		static readonly HashSet<Tuple<int, int>> ignoredLayers = new HashSet<Tuple<int, int>>();
 
+		static Tuple<int, int> LayerPair(int layer1, int layer2) { return Tuple.Create(Mathf.Min(layer1, layer2), Mathf.Max(layer1, layer2)); }
+
 		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
 		{
-			Tuple<int, int> pair = Tuple.Create(Mathf.Min(layer1, layer2), Mathf.Max(layer1, layer2));
-			if (ignore) ignoredLayers.Add(pair); else ignoredLayers.Remove(pair);
+			if (ignore) ignoredLayers.Add(LayerPair(layer1, layer2)); else ignoredLayers.Remove(LayerPair(layer1, layer2));
 		}
 
 		/// <summary>
@@ -198,17 +199,16 @@ namespace UnityEngine
 		static void PushApart(Collider2D a, Rigidbody2D ra, Collider2D b, Rigidbody2D rb)
 		{
 			bool aMoves = ra != null && !ra.isKinematic, bMoves = rb != null && !rb.isKinematic;
-			int la = a.gameObject.layer, lb = b.gameObject.layer;
-			if (aMoves == bMoves || ignoredLayers.Contains(Tuple.Create(Mathf.Min(la, lb), Mathf.Max(la, lb)))) return;
+			if (aMoves == bMoves || ignoredLayers.Contains(LayerPair(a.gameObject.layer, b.gameObject.layer))) return;
 			Rigidbody2D body = aMoves ? ra : rb;
 			Vector2 push = aMoves ? a.PushOutOf(b) : b.PushOutOf(a);
-			float depth = push.magnitude, bounce = 0;
+			float depth = push.magnitude;
 			if (depth < 1e-6f) return;
 			body.transform.position += (Vector3)push;
-			foreach (Collider2D c in new[] { a, b })
-				if (c.sharedMaterial != null) bounce = Mathf.Max(bounce, c.sharedMaterial.bounciness);
-			float into = Vector2.Dot(body.velocity, push / depth);
-			if (into < 0) body.velocity -= push / depth * into * (1 + bounce);
+			Vector2 n = push / depth;
+			float into = Vector2.Dot(body.velocity, n);
+			float bounce = Mathf.Max(a.sharedMaterial != null ? a.sharedMaterial.bounciness : 0, b.sharedMaterial != null ? b.sharedMaterial.bounciness : 0);
+			if (into < 0) body.velocity -= n * into * (1 + bounce);
 		}
 
 		/// <summary>
@@ -221,12 +221,12 @@ namespace UnityEngine
 			if (aMoves == bMoves || a.isTrigger || b.isTrigger) return;
 			Rigidbody body = aMoves ? ra : rb;
 			Collider mover = aMoves ? a : b;
-			Bounds wall = (aMoves ? b : a).bounds;
-			Vector3 d = mover.bounds.center - wall.center, n = Vector3.zero, at = Vector3.zero;
+			Bounds box = mover.bounds, wall = (aMoves ? b : a).bounds;
+			Vector3 d = box.center - wall.center, n = Vector3.zero, at = Vector3.zero;
 			float depth = float.MaxValue;
 			for (int i = 0; i < 3; i++)
 			{
-				float reach = mover.bounds.extents[i] + wall.extents[i] - Mathf.Abs(d[i]);
+				float reach = box.extents[i] + wall.extents[i] - Mathf.Abs(d[i]);
 				if (reach <= 0) return;
 				if (reach < depth) { depth = reach; n = Vector3.zero; n[i] = d[i] < 0 ? -1 : 1; }
 			}
