@@ -182,8 +182,8 @@ public class LeguanFly : Touchable_Abstract {
 		if(!flytrigger.OverlapPoint(MyTransform.position)){ //not above blocker anymore
 			gameObject.layer=LayerMask.NameToLayer("Default"); //no blocker blocking us anymore
 		}else{
-			// Still over the trigger, so the fly keeps the picked layer for now; isPickedLayer
-			// marks this state.
+			// Still over the trigger, so the fly keeps the picked layer; FixedUpdate sets it back
+			// to Default once the fly is out.
 			isPickedLayer=true; //activate when we're out
 		}
 		isPicked=false;
@@ -278,6 +278,10 @@ public class LeguanFly : Touchable_Abstract {
 		
 		if(isPicked){
 			return;
+		}
+		if(isPickedLayer && !flytrigger.OverlapPoint(MyTransform.position)){ //out now, the blocker blocks us again
+			gameObject.layer=LayerMask.NameToLayer("Default");
+			isPickedLayer=false;
 		}
 		myRB2D.AddForce(MyTransform.up*Random.Range(MoveSpeeds.x, MoveSpeeds.y));
 		myRB2D.AddTorque(Random.Range(TurnSpeeds.x, TurnSpeeds.y));

@@ -65,5 +65,12 @@ namespace Tests
 			Assert.DoesNotContain(lines, l => l.StartsWith("clip Twinkle"));
 			Assert.Contains(lines, l => l.StartsWith("Junk3 at"));
 		}
+
+		[Fact]
+		public void AFlyLetGoOverTheMouthTriggerIsBlockedAgainOnceOut()
+		{
+			string[] lines = Play.Scene("_Leguan", "wait 1", "down LeguanFly1", "move 600 380 20", "wait 0.5", "up", "wait 300", "where LeguanFly1");
+			Assert.Contains(lines, l => l.StartsWith("LeguanFly1 at"));
+		}
 	}
 }
