@@ -18,12 +18,14 @@ namespace Host
 			Quad(head, 6, 4);
 			Anim(head, "spindelMinigameIdle:2", "spindelMinigameInteract:0.8").Play("spindelMinigameIdle");
 			float[] eyesX = { -1.8f, -0.6f, 0.6f, 1.8f };
+			// The irises share one mesh, as they share one asset in the game.
+			Mesh iris = QuadMesh(0.6f, 0.6f);
 			for (int i = 0; i < eyesX.Length; i++)
 			{
 				GameObject eye = Obj("Eye" + (i + 1), head, eyesX[i], 0.5f, -1);
 				Circle(eye, 0.4f);
 				Anim(eye, "OpenToTired:0.5", "TiredBlink:0.3", "TiredToOpen:0.5", "OpenBlink:0.3", "Close:0.4", "Open:0.4");
-				Quad(Obj("Iris", eye, 0, 0, -0.1f), 0.6f, 0.6f);
+				Quad(Obj("Iris", eye, 0, 0, -0.1f)).GetComponent<MeshFilter>().sharedMesh = iris;
 				eye.Add<Eye>(e => e.NotHealedColor = new Color(0.8f, 0.2f, 0.2f));
 			}
 

@@ -134,6 +134,7 @@ public class Bug : Touchable_Abstract {
 		
 		StopCoroutine("JumpToNewPos");
 		StopCoroutine("RunToNewPos");
+		StopCoroutine("GoIdle");
 		
 		MyAnim.Play("Struggle");
 		
@@ -224,6 +225,7 @@ public class Bug : Touchable_Abstract {
 		// Reported only after both the flight and the jar sound have finished.
 		Heal_Dog.BugDone();
 		
+		Destroy(holder.gameObject);
 		Destroy(gameObject);
 	}
 	
@@ -304,7 +306,7 @@ public class Bug : Touchable_Abstract {
 		MyAnim.Play("Jump");
 		float animLength = MyAnim.GetLengthSeconds();
 		
-		StartCoroutine(GoIdle(animLength));
+		StartCoroutine("GoIdle", animLength);
 		
 		if (curJumpStyle == JumpStyle.Normal) {
 			// Normal jumps wait for the take-off part of the animation before moving.

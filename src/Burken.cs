@@ -53,13 +53,13 @@ public class Burken : GUI_Element {
 	public IEnumerator AnimateFinishBurk() {
 		StartCoroutine(Sticker());
 		
-		// Waits for the jar clip, the sticker clip and an extra second.
-		yield return new WaitForSeconds(animation.clip.length + StickerAnim.clip.length + 1.0f);
+		// Waits for the jar's finish clip, the sticker clip and an extra second.
+		yield return new WaitForSeconds(animation[FinishAnimName].length + StickerAnim.clip.length + 1.0f);
 	}
 	
 	IEnumerator Sticker() {
 		animation.Play(FinishAnimName);
-		yield return new WaitForSeconds(animation.clip.length);
+		yield return new WaitForSeconds(animation[FinishAnimName].length);
 		
 		StickerAnim.gameObject.SetActive(true);
 	}

@@ -108,6 +108,7 @@ public class Cotton : Touchable_Abstract {
 			return;	
 		}
 		
+		StopCoroutine("StartDelay");
 		StopCoroutine("ObjIn");
 		
 		isPicked = true;
@@ -373,7 +374,7 @@ public class Cotton : Touchable_Abstract {
 			MyAudio.loop = false;
 			
 			MyAudio.PlayDelayed(0.2f);
-			StartCoroutine(SetBrushSound(0));
+			StartCoroutine(SetBrushSound(0.2f));
 		}
 		
 		if (OutTransform != null) {

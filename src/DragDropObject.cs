@@ -231,6 +231,9 @@ public class DragDropObject : Touchable_Abstract
 		isPicked = false;
 		
 		MoveObj(touch);
+		// A snap in that last move has already started MoveToGoalPos.
+		if (busy)
+			return;
 		
 		bool finished = false;
 		

@@ -72,8 +72,9 @@ public class Drop : MonoBehaviour
 			dropAnimTransform.audio.Play();
 		}
 		
-		// The splat stays until both its sound and its animation have ended.
-		Destroy(dropAnimTransform.gameObject, Mathf.Max(dropAnimTransform.audio.clip.length, dropAnim.GetLengthSeconds()));
+		// The splat stays until both its sound, if it has one, and its animation have ended.
+		float soundLength = dropAnimTransform.audio && dropAnimTransform.audio.clip ? dropAnimTransform.audio.clip.length : 0;
+		Destroy(dropAnimTransform.gameObject, Mathf.Max(soundLength, dropAnim.GetLengthSeconds()));
 		
 		Destroy(gameObject);
 		

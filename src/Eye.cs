@@ -32,10 +32,10 @@ public class Eye : MonoBehaviour
 	{
 		MyMR = GetComponentInChildren<MeshRenderer>();
 		MeshFilter mf = MyMR.GetComponent<MeshFilter>();
-		MyMesh = mf.sharedMesh;
+		// Each eye tints its own copy of the mesh, so healing one leaves the others tinted.
+		MyMesh = mf.mesh;
 		
 		Color[] colors = MyMesh.colors;
-		// Writes into the shared mesh, so every eye using this mesh starts tinted.
 		for(int i = 0; i < MyMesh.vertexCount; i++)
 		{
 			colors[i] = NotHealedColor;

@@ -148,7 +148,7 @@ public class Flask : Touchable_Abstract
 
             // Turn frames run only inside that distance; at the full clamped value of 1 the liquid
             // returns to Idle.
-            if (saveRotAnimPos < 1f && !turnAnim)
+            if (saveRotAnimPos < 1f && !turnAnim && LiquidSpriteAnim != null)
             {
                 LiquidSpriteAnim.SetAnimation("Turn", false);
                 turnAnim = true;
@@ -187,6 +187,8 @@ public class Flask : Touchable_Abstract
 
         if (LiquidSpriteAnim != null)
             LiquidSpriteAnim.Play("Idle");
+        // The next drag picks the turn frames again.
+        turnAnim = false;
     }
 
     /// <summary>
@@ -283,8 +285,7 @@ public class Flask : Touchable_Abstract
             MyMF.mesh = CorrectMesh;
         }
 
-        // DropSpriteAnim is used here without the null check applied in MoveToGoalPos.
-        yield return new WaitForSeconds(DropSpriteAnim.GetLengthSeconds() - 0.15f);
+        yield return new WaitForSeconds(DropSpriteAnim != null ? DropSpriteAnim.GetLengthSeconds() - 0.15f : 0f);
         if (wound)
         {
             wound.SetActive(false);
@@ -306,7 +307,7 @@ public class Flask : Touchable_Abstract
         float startTime = Time.time;
         float elapsedTime = 0;
 
-        if (!turnAnim)
+        if (!turnAnim && LiquidSpriteAnim != null)
         {
             LiquidSpriteAnim.SetAnimation("Turn", false);
         }
@@ -321,9 +322,11 @@ public class Flask : Touchable_Abstract
             MyTransform.position = Vector3.Lerp(startMovePos, FinishTransform.position, smoothedT);
             MyTransform.rotation = Quaternion.Lerp(startRot, FinishTransform.rotation, smoothedT);
 
-            // Keeps the turn frame from stepping back below the tilt already shown while dragging.
-            smoothedT = Mathf.Max(1f - saveRotAnimPos, smoothedT);
-            LiquidSpriteAnim.ShowFramePercent(smoothedT);
+            // Keeps the turn frame from stepping back below the tilt already shown while dragging;
+            // the tween itself runs on its own time.
+            float framePercent = Mathf.Max(1f - saveRotAnimPos, smoothedT);
+            if (LiquidSpriteAnim != null)
+                LiquidSpriteAnim.ShowFramePercent(framePercent);
 
             yield return null;
         }

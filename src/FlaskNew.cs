@@ -95,6 +95,7 @@ public class FlaskNew : Touchable_Abstract
             return;
 
 		hasBeenPicked = true;
+        StopCoroutine("StartDelay");
         StopCoroutine("ObjIn");
 
         isPicked = true;
@@ -212,17 +213,17 @@ public class FlaskNew : Touchable_Abstract
 			GrabCallback(false);
 		
 		// Releasing with the spider's eyesAmount at zero or below, or after a deferred finish,
-		// completes the bottle.
+		// completes the bottle, once.
 		if( mySpider != null && mySpider.eyesAmount <= 0 )
 			FinishThis();
-		
-		if( isFinished == true )
+		else if( isFinished == true )
 			FinishThis();
 		
         if (MyMF && StartMesh != null)
             MyMF.mesh = StartMesh;
 
-        if (MainAudioSource != null && CancelAudioClip != null)
+        // A finished bottle keeps its finish clip.
+        if (MainAudioSource != null && CancelAudioClip != null && !isFinished)
         {
             MainAudioSource.clip = CancelAudioClip;
 

@@ -69,6 +69,9 @@ public class Heal_Dog : MonoBehaviour
 		yield return new WaitForSeconds(1.5f);
 		wave++;
 		BugsLaugh();
+		// Counted one above the fleas out until both batches are out, so catching the first batch
+		// in between does not end the wave.
+		currentBugs++;
 		for (int i = 0; i < 2;i++)
 		{
 			int posX = Random.Range(ScreenHairSizeX, Screen.width - ScreenHairSizeX);
@@ -84,6 +87,7 @@ public class Heal_Dog : MonoBehaviour
 			SpawnSomeBugs(pos);
 			yield return new WaitForSeconds(0.75f);
 		}
+		BugDone();
 		
 		Burken.BurkAnim.Play();
 	}

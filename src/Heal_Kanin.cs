@@ -39,8 +39,9 @@ public class Heal_Kanin : MonoBehaviour
 	{
 		patchesAmount--;
 		StopCoroutine( "Idle" );
-		// Restarting Happy on each patch restarts the happy reaction; Happy itself restarts Idle
-		// at the end.
+		// Each patch restarts the happy reaction, stopping the one before; Happy itself restarts
+		// Idle at the end.
+		StopCoroutine( "Happy" );
 		StartCoroutine( "Happy", waitTime );
 		animal.animation.CrossFade( "kaninMinigameInteract", 0.2f );
 		// Queues the idle body animation after the interact animation completes instead of cutting

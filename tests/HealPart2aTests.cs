@@ -47,6 +47,7 @@ namespace Tests
 			string[] lines = Play.Scene("_Spider", "wait 4", "down FlaskNew", "move 496 496 30", "wait 0.6", "move 592 496 20", "wait 0.6",
 				"move 688 496 20", "wait 0.6", "move 784 496 20", "wait 0.6", "up", "wait 4");
 			Assert.Contains("scene loaded _Feeding", lines);
+			Assert.DoesNotContain("clip FlaskCancel", lines);
 		}
 	}
 }

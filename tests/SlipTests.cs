@@ -67,6 +67,16 @@ namespace Tests
 		}
 
 		[Fact]
+		public void HealingSpiderEyesLeavesTheUnhealedOnesTinted()
+		{
+			InGame.Run("scene _Spider", "wait 4", "down FlaskNew", "move 496 496 30", "wait 0.6", "up", "wait 1");
+			Assert.Equal(Color.black, IrisColor("Eye1"));
+			Assert.Equal(new Color(0.8f, 0.2f, 0.2f), IrisColor("Eye4"));
+		}
+
+		static Color IrisColor(string eye) { return GameObject.Find(eye).GetComponentInChildren<MeshFilter>().sharedMesh.colors[0]; }
+
+		[Fact]
 		public void AFlyLetGoOverTheMouthTriggerIsBlockedAgainOnceOut()
 		{
 			string[] lines = Play.Scene("_Leguan", "wait 1", "down LeguanFly1", "move 600 380 20", "wait 0.5", "up", "wait 300", "where LeguanFly1");
