@@ -396,6 +396,10 @@ public class Food : Touchable_Abstract
 			// duration ends.
 			Destroy(myPS.gameObject, myPS.duration);
 		}
+		if(springT != null)
+		{
+			Destroy(springT.gameObject);
+		}
 		Destroy(gameObject);
 		// Destroy takes effect at the end of the frame, so this callback can still read the food.
 		MyAnimal.AteFoodPiece(this);

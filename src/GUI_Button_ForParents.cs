@@ -42,7 +42,7 @@ public class GUI_Button_ForParents : GUI_Button_Abstract {
 			myColor.a = 0.0f;
 			rend.sharedMaterial.color = myColor;
 		} else {
-			StartCoroutine(FadeItIn());
+			StartCoroutine("FadeItIn");
 		}
 	}
 
@@ -65,10 +65,10 @@ public class GUI_Button_ForParents : GUI_Button_Abstract {
 		float t = 0.0f;
 		while (t < 1.0f)
 		{
+			t = Mathf.Clamp01 (t + Time.deltaTime);
 			myColor.a = t;
 			rend.sharedMaterial.color = myColor;
 			yield return null;
-			t = Mathf.Clamp01 (t + Time.deltaTime);
 		}
 	}
 	
@@ -83,6 +83,7 @@ public class GUI_Button_ForParents : GUI_Button_Abstract {
 		rend = GetComponentInChildren<Renderer>();
 
 		if (!activated) {
+			StopCoroutine("FadeItIn");
 			myColor.a = 0.0f;
 			rend.sharedMaterial.color = myColor;
 		} else {

@@ -42,10 +42,10 @@ public class GUI_Button_Settings_Android : GUI_Button_Abstract {
 		float t = 0.0f;
 		while (t < 1.0f)
 		{
+			t = Mathf.Clamp01 (t + Time.deltaTime);
 			myColor.a = t;
 			rend.sharedMaterial.color = myColor;
 			yield return null;
-			t = Mathf.Clamp01 (t + Time.deltaTime);
 		}
 	}
 }

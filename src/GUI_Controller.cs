@@ -576,6 +576,8 @@ public class GUI_Controller : MonoBehaviour
 
 			if (UseTransitionType == TransitionType.Stars)
 			{
+				// The close's reduction is spent; only the music fade below takes from this wait.
+				reduceWaitTime = 0.0f;
 				if (music_enabled)
 				{
 					float targetVolume = musicMinVolume;

@@ -49,5 +49,16 @@ namespace Tests
 			Assert.Contains("scene loaded _Feeding", lines);
 			Assert.DoesNotContain("clip FlaskCancel", lines);
 		}
+
+		[Fact]
+		public void WithMusicOffTheStarsCurtainKeepsTheFoodsOutOfReachUntilItHasOpened()
+		{
+			string[] play = new[] { "wait 4", "down SettingsButton", "up", "lock yes", "setting music_enabled off", "resume", "wait 1.5", "scene _Mus", "wait 1" }
+				.Concat(Enumerable.Range(1, 6).SelectMany(i => Taps("Bubble" + i, 1)))
+				.Concat(new[] { "wait 5.4", "where Apple", "down Apple", "move Mouth 30", "up", "wait 0.5", "where Apple" }).ToArray();
+			string[] apple = Play.Lines(Play.Run(play), "clip GardinOpen").Where(l => l.StartsWith("Apple at")).ToArray();
+			Assert.Equal(2, apple.Length);
+			Assert.Equal(apple[0], apple[1]);
+		}
 	}
 }
