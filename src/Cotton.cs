@@ -99,7 +99,7 @@ public class Cotton : Touchable_Abstract {
 			MyAudio.loop = false;
 			
 			MyAudio.PlayDelayed(inAudioDelay);
-			StartCoroutine(SetBrushSound(inAudioDelay));
+			StartCoroutine("SetBrushSound", inAudioDelay);
 		}
 	}
 	
@@ -126,7 +126,8 @@ public class Cotton : Touchable_Abstract {
 			MyAudio.loop = false;
 			
 			MyAudio.Play();
-			StartCoroutine(SetBrushSound(0));
+			StopCoroutine("SetBrushSound");
+			StartCoroutine("SetBrushSound", 0.0f);
 		}
 		
 		StopCoroutine("ResetObjPos");
@@ -374,7 +375,8 @@ public class Cotton : Touchable_Abstract {
 			MyAudio.loop = false;
 			
 			MyAudio.PlayDelayed(0.2f);
-			StartCoroutine(SetBrushSound(0.2f));
+			StopCoroutine("SetBrushSound");
+			StartCoroutine("SetBrushSound", 0.2f);
 		}
 		
 		if (OutTransform != null) {
