@@ -269,7 +269,12 @@ public class GUI_Controller : MonoBehaviour
 		}
 		else
 		{
-			if (!music_enabled) return;
+			// With music disabled only the night's snore can be playing; it ends with the night.
+			if (!music_enabled)
+			{
+				Music_SoundSource.Stop();
+				return;
+			}
 
 			if ((newScene == "_CharacterSelect" && Game_Controller.curLevelIndex > 3) ||
 				Game_Controller.curLevelIndex == 3 ||
@@ -569,6 +574,8 @@ public class GUI_Controller : MonoBehaviour
 						}
 					}
 
+					// The sleeping room takes no animal taps; only the reset panel leads on.
+					Game_Controller.isLoading = true;
 					NextMusic = Snore;
 					StartCoroutine(ToneDown(anim.clip.length));
 				}
@@ -716,6 +723,9 @@ public class GUI_Controller : MonoBehaviour
 	{
 		Game_Controller.HealedAnimal.Clear();
 		Game_Controller.gameIsDone = false;
+		// The panel has gone away, so its home button no longer takes the back key.
+		if (FlerpHomeButton)
+			FlerpHomeButton.availableForBackInput = false;
 		
 		// Forcing the fade lets SetMusicFade act outside its usual level conditions; the flag is
 		// cleared further down.

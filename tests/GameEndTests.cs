@@ -33,6 +33,7 @@ namespace Tests
 			Assert.Equal(new[] { "clip Snore", "clip Whoosh" }, end.Skip(end.LastIndexOf("clip GardinOpen") + 1));
 			Assert.Equal(Color.black, Shader.GetGlobalColor("_GlobalColorTint"));
 			Assert.Equal(-2.4f, Camera.main.transform.position.x, 2);
+			Assert.DoesNotContain("scene loaded _Cat", InGame.Run("down Cat", "up", "wait 3"));
 			Assert.Equal(new[] { "clip WakerKlocken", "clip WaitingRoomMusic" }, InGame.Run("down ResetButton", "up", "wait 6"));
 			Assert.Equal(Color.white, Shader.GetGlobalColor("_GlobalColorTint"));
 			Assert.Contains("scene loaded _Cat", InGame.Run("down Cat", "up", "wait 3"));
@@ -47,6 +48,17 @@ namespace Tests
 			string output = Play.Run(new[] { "where ResetHome" }.Concat(GameEnd.HealEveryAnimal()).ToArray(), "down ResetHome", "up", "wait 4");
 			Assert.Equal("ResetHome is off screen", Play.Lines(output, "ResetHome")[0]);
 			Assert.Equal("scene loaded _Menu", Play.Lines(output, "clip Snore").Where(l => l.StartsWith("scene")).ElementAt(1));
+		}
+
+		[Fact]
+		public void AfterAResetWithMusicOffTheSnoreStopsAndTheMenusBackKeyQuits()
+		{
+			string[] musicOff = { "wait 4", "down SettingsButton", "up", "lock yes", "setting music_enabled off", "resume", "wait 2" };
+			string output = Play.Run(musicOff.Concat(GameEnd.HealEveryAnimal()).ToArray(), "down ResetButton", "up", "wait 6",
+				"down BackButton", "up", "wait 4", "key escape", "wait 4");
+			string[] afterThePanel = Play.Lines(output, "clip Whoosh");
+			Assert.Equal(new[] { "clip Whoosh", "clip Snore stopped", "clip WakerKlocken" }, afterThePanel[0..3]);
+			Assert.Equal("quit", afterThePanel.Last());
 		}
 	}
 }
