@@ -53,8 +53,7 @@ namespace Tests
 		[Fact]
 		public void AfterAResetWithMusicOffTheSnoreStopsAndTheMenusBackKeyQuits()
 		{
-			string[] musicOff = { "wait 4", "down SettingsButton", "up", "lock yes", "setting music_enabled off", "resume", "wait 2" };
-			string output = Play.Run(musicOff.Concat(GameEnd.HealEveryAnimal()).ToArray(), "down ResetButton", "up", "wait 6",
+			string output = Play.Run(MenuTests.MusicOff.Concat(GameEnd.HealEveryAnimal()).ToArray(), "down ResetButton", "up", "wait 6",
 				"down BackButton", "up", "wait 4", "key escape", "wait 4");
 			string[] afterThePanel = Play.Lines(output, "clip Whoosh");
 			Assert.Equal(new[] { "clip Whoosh", "clip Snore stopped", "clip WakerKlocken" }, afterThePanel[0..3]);

@@ -4,6 +4,9 @@ namespace Tests
 {
 	public class MenuTests
 	{
+		/// <summary>From the menu's start, music turned off on the settings page, then the game resumed.</summary>
+		public static readonly string[] MusicOff = { "wait 4", "down SettingsButton", "up", "lock yes", "setting music_enabled off", "resume", "wait 2" };
+
 		[Fact]
 		public void PlayAsksForARatingAndFadesToTheWaitingRoomThroughTheLoader()
 		{
@@ -35,8 +38,7 @@ namespace Tests
 		[Fact]
 		public void MusicTurnedOffInTheSettingsStopsAfterAResumeAndComesBackWhenTurnedOn()
 		{
-			string output = Play.Run("wait 4", "down SettingsButton", "up", "lock yes", "setting music_enabled off", "resume", "wait 2",
-				"down SettingsButton", "up", "lock yes", "setting music_enabled on", "resume", "wait 2");
+			string output = Play.Run(MusicOff, "down SettingsButton", "up", "lock yes", "setting music_enabled on", "resume", "wait 2");
 			Assert.Equal(new[] { "setting music_enabled off", "app resumed", "clip WaitingRoomMusic stopped", "parental lock shown", "settings page shown",
 				"setting music_enabled on", "app resumed", "clip WaitingRoomMusic" }, Play.Lines(output, "setting music_enabled off"));
 		}
