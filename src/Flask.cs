@@ -64,7 +64,7 @@ public class Flask : Touchable_Abstract
 
         // Converts sizeToPick world units into a screen-pixel radius by measuring from the
         // screen's bottom-left corner; squared to match TestDistSqr comparisons.
-        Vector3 center = (Vector3)Camera.main.ScreenToWorldPoint(Vector3.zero);
+        Vector3 center = Camera.main.ScreenToWorldPoint(Vector3.zero);
         float testSR = Camera.main.WorldToScreenPoint(center + Vector3.right * sizeToPick).x;
         TestDistSqr = testSR * testSR;
 

@@ -64,7 +64,7 @@ public class FlaskNew : Touchable_Abstract
 
         // Same world-to-pixel pick radius as Flask: sizeToPick units measured from the screen
         // corner.
-        Vector3 center = (Vector3)Camera.main.ScreenToWorldPoint(Vector3.zero);
+        Vector3 center = Camera.main.ScreenToWorldPoint(Vector3.zero);
         float testSR = Camera.main.WorldToScreenPoint(center + Vector3.right * sizeToPick).x;
         TestDistSqr = testSR * testSR;
 

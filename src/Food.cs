@@ -215,7 +215,7 @@ public class Food : Touchable_Abstract
 			elapsedTime= (Time.time - startTime);
 			// The turn to fixedAngle takes 0.25 seconds and the result is clamped at 1 to end the
 			// loop.
-			smoothedT = (float)Cubic.EaseInOut((double)elapsedTime, 0, 1, 0.25);
+			smoothedT = (float)Cubic.EaseInOut(elapsedTime, 0, 1, 0.25);
 			smoothedT = Mathf.Min(1f, smoothedT);
 			MyTransform.rotation = Quaternion.Lerp(startRot, newRot, smoothedT);
 			
@@ -270,7 +270,7 @@ public class Food : Touchable_Abstract
 		while(smoothedT < 1f)
 		{
 			elapsedTime= (Time.time - startTime);
-			smoothedT = (float)Cubic.EaseInOut((double)elapsedTime, 0, 1, 0.25);
+			smoothedT = (float)Cubic.EaseInOut(elapsedTime, 0, 1, 0.25);
 			smoothedT = Mathf.Min(1f, smoothedT);
 			if(MySpriteAnim != null && MySpriteAnim.transform != MyTransform)
 			{
@@ -323,7 +323,7 @@ public class Food : Touchable_Abstract
 		while(smoothedT < 1f)
 		{
 			elapsedTime= (Time.time - startTime);
-			smoothedT = (float)Cubic.EaseInOut((double)elapsedTime, 0, 1, moveTime);
+			smoothedT = (float)Cubic.EaseInOut(elapsedTime, 0, 1, moveTime);
 			smoothedT = Mathf.Min(1f, smoothedT);
 			MyTransform.position = Vector3.Lerp(startPos, pos, smoothedT);
 			
@@ -348,7 +348,7 @@ public class Food : Touchable_Abstract
 		while(smoothedT < 1f)
 		{
 			elapsedTime= (Time.time - startTime);
-			smoothedT = (float)Cubic.EaseInOut((double)elapsedTime, 0, 1, newMoveTime);
+			smoothedT = (float)Cubic.EaseInOut(elapsedTime, 0, 1, newMoveTime);
 			smoothedT = Mathf.Min(1f, smoothedT);
 			MyTransform.localScale = Vector3.Lerp(startScale, Vector3.one*0.25f, smoothedT);
 			

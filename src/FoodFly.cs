@@ -26,7 +26,7 @@ public class FoodFly : Touchable_Abstract
     {
         base.Start();
 
-        Vector3 center = (Vector3)Camera.main.ScreenToWorldPoint(Vector3.zero);
+        Vector3 center = Camera.main.ScreenToWorldPoint(Vector3.zero);
         float testSR = Camera.main.WorldToScreenPoint(center + Vector3.right * sizeToPick).x;
         TestDistSqr = testSR * testSR;
         // Null here, so this touchable skips the depth test.
