@@ -17,14 +17,14 @@ public class GUI_Button_ForParents : GUI_Button_Abstract {
 		}
 		
 		// Opens the parent page only after the parental lock succeeds.
-		ParentalLock.ParentalLockDelegate zik = delegate(bool success)
+		ParentalLock.ParentalLockDelegate lockAnswered = delegate(bool success)
 		{
 			if (success)
 			{
 				AndroidBrowser.OpenURL("http://apps.example/for-parents-pet-doctor-android/");
 			}
 		};
-		ParentalLock.Show(zik);
+		ParentalLock.Show(lockAnswered);
 	}	
 	
 	protected override void Start()

@@ -15,7 +15,7 @@ public class GUI_Button_Settings_Android : GUI_Button_Abstract {
 			return;
 		}
 		
-		ParentalLock.ParentalLockDelegate zik = delegate(bool success)
+		ParentalLock.ParentalLockDelegate lockAnswered = delegate(bool success)
 		{
 			if (success)
 			{
@@ -23,7 +23,7 @@ public class GUI_Button_Settings_Android : GUI_Button_Abstract {
 				AndroidSettings.ShowSettings();
 			}
 		};
-		ParentalLock.Show(zik);
+		ParentalLock.Show(lockAnswered);
 	}	
 	
 	protected override void Start()
