@@ -142,35 +142,35 @@ public class FlaskNew : Touchable_Abstract
         MyTransform.position = Vector3.Lerp(MyTransform.position, p1, Time.deltaTime * followSpeed);
 
         // Horizontal motion since the last frame, times 100, drives the sway angle.
-        float prev = (prevPos.x - MyTransform.position.x);
-        prev *= 100f;
+        float diff = (prevPos.x - MyTransform.position.x);
+        diff *= 100f;
 
         // When the sway direction reverses, the previous value is kept for one frame to soften the
         // flip.
         if (decreased)
         {
-            if (saveDiff > prev)
+            if (saveDiff > diff)
             {
                 decreased = false;
-                prev = saveDiff;
+                diff = saveDiff;
             }
         }
         else
         {
-            if (saveDiff < prev)
+            if (saveDiff < diff)
             {
                 decreased = true;
-                prev = saveDiff;
+                diff = saveDiff;
             }
         }
 
-        float k = Mathf.Lerp(saveDiff, prev, Time.deltaTime * followSpeed);
-        float m = k < 0f ? -1 : 1;
+        float tilt = Mathf.Lerp(saveDiff, diff, Time.deltaTime * followSpeed);
+        float tiltSign = tilt < 0f ? -1 : 1;
         // Tilt is clamped to ±15 degrees with its sign kept.
-        k = Mathf.Min(Mathf.Abs(k), 15);
-        k *= m;
-        MyTransform.eulerAngles = new Vector3(0, 0, k);
-        saveDiff = prev;
+        tilt = Mathf.Min(Mathf.Abs(tilt), 15);
+        tilt *= tiltSign;
+        MyTransform.eulerAngles = new Vector3(0, 0, tilt);
+        saveDiff = diff;
 
         prevPos = MyTransform.position;
     }
