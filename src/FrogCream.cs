@@ -71,9 +71,9 @@ public class FrogCream : Touchable_Abstract
 		base.Start();
 		// World point at the screen's left edge, offset by sizeToPick world units and projected
 		// back, gives the pick radius in pixels; TestDistSqr holds it squared.
-		Vector3 ScreenSize = Camera.main.ScreenToWorldPoint(Vector3.zero);
-		Vector3 screenSize = Camera.main. WorldToScreenPoint(ScreenSize + Vector3.right * sizeToPick);
-		TestDistSqr = screenSize.x * screenSize.x;
+		Vector3 screenZero = Camera.main.ScreenToWorldPoint(Vector3.zero);
+		Vector3 screenRight = Camera.main.WorldToScreenPoint(screenZero + Vector3.right * sizeToPick);
+		TestDistSqr = screenRight.x * screenRight.x;
 		if (InTransform != null)
 		{
 			StartCoroutine("ObjIn");

@@ -58,9 +58,9 @@ public class GrabJoint : Touchable_Abstract
 		base.Start();
 		MyJoint = GetComponent<SpringJoint>();
 		TestDepth = grabPos.position.z;
-		Vector3 ScreenSize = Camera.main.ScreenToWorldPoint(Vector3.zero);
-		Vector3 screenSize = Camera.main. WorldToScreenPoint(ScreenSize + Vector3.right * sizeToPick);
-		TestDistSqr = screenSize.x * screenSize.x;
+		Vector3 screenZero = Camera.main.ScreenToWorldPoint(Vector3.zero);
+		Vector3 screenRight = Camera.main.WorldToScreenPoint(screenZero + Vector3.right * sizeToPick);
+		TestDistSqr = screenRight.x * screenRight.x;
 		
 		MyRagdollTurtle = turtle.GetComponentInChildren<Heal_Turtle>();
 		
