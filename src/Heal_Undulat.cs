@@ -150,11 +150,11 @@ public class Heal_Undulat : Touchable_Abstract
 			BirdAnim.Play("Select");
 			StartCoroutine("PlayIdle", GumAnim["Select"].length);
 			
-			Vector3 tempBold = birdSavePos;
+			Vector3 birdPos = birdSavePos;
 			// The bird is repositioned from its saved start plus a per-step offset, so offsets
 			// never accumulate.
-			tempBold.y += birdHeighOffsets[stepsToFinish-1];
-			BirdTransform.position = tempBold;
+			birdPos.y += birdHeighOffsets[stepsToFinish-1];
+			BirdTransform.position = birdPos;
 		}
 		
 		// Releasing grabbed here makes OnTouchFinish skip the snap-back animation after a
