@@ -205,12 +205,12 @@ public class Heal_Worm : Touchable_Abstract {
 			if(percent>=1f){ //if one step of the knot is done
 				// At step 2 a full pull forces step 3 and shows its knot frame at once, so the
 				// grab is not released here; the release at step 3 then finishes the scene.
-				if(currentStep+1==3){
+				if(currentStep+1==stepsToComplete){
 					//one step away from switching to the big reveal animation - forcing the last step
 					currentStep++;
 					Knot.SetFrame(currentStep+1);
 				}
-				if(currentStep<3){ //skip last step
+				if(currentStep<stepsToComplete){ //skip last step
 					StartCoroutine(StopGrab(true)); //thanks for the great step, you are released!
 				}
 			}
@@ -274,13 +274,13 @@ public class Heal_Worm : Touchable_Abstract {
 		
 		if(!correctWay){
 			// Letting go at step 3 counts as success, so the last step needs no extra pull.
-			correctWay=(currentStep==3);
+			correctWay=(currentStep==stepsToComplete);
 		}
 		if(correctWay){
 			currentStep++;
 			// Reaching step 4 plays Open[2] and hands over to FinishScene; wormBusy stays true, so
 			// input is never taken again.
-			if(currentStep>3){ //Finish scene
+			if(currentStep>stepsToComplete){ //Finish scene
 				//To play the big reveal animation
 				audio.clip=Open[currentStep-2];
 				audio.pitch=1f;
