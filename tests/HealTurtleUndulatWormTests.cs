@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-	public class HealPart2bTests
+	public class HealTurtleUndulatWormTests
 	{
 		[Fact]
 		public void TurtlePulledOverByALegLiesOnItsBackAndGoesToFeeding()

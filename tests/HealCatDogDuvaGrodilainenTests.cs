@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests
 {
-	public class HealPart1aTests
+	public class HealCatDogDuvaGrodilainenTests
 	{
 		[Fact]
 		public void CatIsCleanedDrippedAndPatched()

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests
 {
-	public class HealPart2aTests
+	public class HealMusSnakeySnigelSpiderTests
 	{
 		static string[] Taps(string target, int count)
 		{

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Tests
 {
-	public class HealPart1bTests
+	public class HealKanarieKaninLeguanMarsvinTests
 	{
 		static void PlaysToFeeding(string scene, params string[] play)
 		{
