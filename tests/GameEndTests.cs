@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Job 22: with every animal healed the waiting room turns to night and the reset panel comes in.</summary>
+	/// <summary>With every animal healed the waiting room turns to night and the reset panel comes in.</summary>
 	public static class GameEnd
 	{
 		/// <summary>From the menu, every animal picked in the waiting room and fed, then time for the night to set in.</summary>

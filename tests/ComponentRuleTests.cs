@@ -4,9 +4,9 @@ using static Host.Build;
 
 namespace Tests
 {
-	/// <summary>Slips of the first commit, each shown by what it did wrong.</summary>
+	/// <summary>Rules of single components (pusher, scrub sound, old-style food, toothbrush, spider eyes, fly), each shown by what breaking it does.</summary>
 	[Collection("in game")]
-	public class SlipTests
+	public class ComponentRuleTests
 	{
 		[Fact]
 		public void PushAway2DPushesABodyOutwardWithoutLiftingIt()
